@@ -1,0 +1,66 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Text;
+using NsCAPDAL;
+using Ajax;
+
+public partial class Transport_ExpenditureReport : System.Web.UI.Page
+{
+    protected Label lblError;
+    protected DropDownList ddlVehicle;
+    protected DropDownList ddlExpenditure;
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        Utility.RegisterTypeForAjax(typeof(Transport_ExpenditureReport));
+        if(!IsPostBack)
+        {
+            this.ddlVehicle.DataValueField = "vehicleid";
+            this.ddlVehicle.DataTextField = "registrationnumber";
+            NsCAPDAL.CAPStoresDAL objStores=new NsCAPDAL.CAPStoresDAL();
+            this.ddlVehicle.DataSource = objStores.GetVehicles();
+            this.ddlVehicle.DataBind();
+            this.ddlVehicle.Items.Insert(0,new ListItem("ALL","0"));
+
+            this.ddlExpenditure.DataValueField = "headid";
+            this.ddlExpenditure.DataTextField = "headname";
+            this.ddlExpenditure.DataSource = objStores.GetIncomeExpHeads('E');
+            this.ddlExpenditure.DataBind();
+            this.ddlExpenditure.Items.Insert(0, new ListItem("ALL", "0"));
+        }
+    }
+    [Ajax.AjaxMethod]
+    public string SubmitBtn(string fromDt, string toDt, int vehicleid,int expid)
+    {
+        StringBuilder sb = new StringBuilder();
+        if (fromDt == "" || toDt == "") { this.Session["FromDt"] = null; this.Session["ToDt"] = null; }
+        else
+        {
+            this.Session["FromDt"] = fromDt;
+            this.Session["ToDt"] = toDt;
+        }
+
+        this.Session["VehicleId"] = vehicleid;
+        this.Session["ExpId"] = expid;
+        sb.Append(@"<iframe src='transportreports/rptexpenditurereport.aspx' width='100%' height='500px' id='frmReport' name='frmReport'></iframe>");
+        return sb.ToString();
+    }
+    protected System.Web.Profile.DefaultProfile Profile
+    {
+        get
+        {
+            return (System.Web.Profile.DefaultProfile)this.Context.Profile;
+        }
+    }
+    protected System.Web.HttpApplication ApplicationInstance
+    {
+        get
+        {
+            return this.Context.ApplicationInstance;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="defaulterslist.aspx.cs" Inherits="defaulterslist" Title="Defaulters List" %>
+<%@ Register Src="~/WUCCourseBranch.ascx" TagName="WUCCourseBranch" TagPrefix="uc1" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
+
+<script language="javascript" type="text/ecmascript">
+var _rpttype;
+var _ddlroute,_ddlvehicle;
+function _onBodyLoad()
+{
+    _onWUCBodyLoad();
+    _ddlroute=$("#<%=ddlRoute.ClientID%>");
+    _ddlvehicle=$("#<%=ddlVehicle.ClientID%>");
+}
+</script> 
+    <div id="mainDiv" style="width:100%">
+        <table width="60%" align="center">          
+             <tr>
+                <td><uc1:WUCCourseBranch ID="WUCCourseBranch1" runat="server" />
+</td></tr>
+<tr id="trBus" style="display:none"><td style="width:40%" align="right">Bus.No</td><td style="width:1%">:</td><td align="left"><asp:DropDownList
+                    ID="ddlVehicle" runat="server">
+                </asp:DropDownList></td></tr>
+<tr id="trRoute" style="display:none" ><td align="right">Route</td><td>:</td><td align="left"><asp:DropDownList ID="ddlRoute" runat="server">     
+                    </asp:DropDownList></td>
+            </tr>
+            <tr>
+                <td  colspan="3" align="center">
+                    <table width="100%">
+                        <tr align="center" ><td ><input type="button" value="Bus Wise" class="btnSubmit" onclick='ShowRtType("V");this.style.display="none";'/>
+                        <input type="button" value="Route Wise" class="btnSubmit" onclick='ShowRtType("R");this.style.display="none";'/></td>
+                        </tr>
+                    </table>
+                </td>
+            </tr>                     
+        </table>
+    </div>
+</asp:Content>

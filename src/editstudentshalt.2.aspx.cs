@@ -1,0 +1,61 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Text;
+using CAPAttendance;
+using NsCAPDAL;
+using System.Collections;
+
+public partial class Transport_editstudentshalt : System.Web.UI.Page
+{
+    protected CAPStoresDAL objStore;
+    protected CAPDAL objDAL;
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!Page.IsCallback)
+        {
+            Ajax.Utility.RegisterTypeForAjax(typeof(Transport_editstudentshalt));
+            if (!IsPostBack)
+            {
+                objStore = new CAPStoresDAL();
+                DataTable dtRoutine = objStore.FillRoutineList("2", Convert.ToString((int)RoutineTypes.Passenger));
+                ddlRoute.DataSource = dtRoutine;
+                ddlRoute.DataTextField = dtRoutine.Columns["Name"].ToString();
+                ddlRoute.DataValueField = dtRoutine.Columns["RoutineId"].ToString();
+                ddlRoute.DataBind();
+                ddlRoute.Items.Insert(0, new ListItem("All", "0"));
+                CourseBranchSemester1.FillCoursesNBranches();
+            }
+             
+        }
+    }
+
+
+    [Ajax.AjaxMethod]
+    public string GetRouteStudents(int routineId)
+    {
+        StringBuilder sb = new StringBuilder();
+        objStore = new CAPStoresDAL();
+
+        DataTable dtStudents = objStore.GetSudentHaltDetails(routineId,1);
+        return sb.ToString();
+    }
+
+    [Ajax.AjaxMethod]
+    public ArrayList GetRoutes() {
+
+        objStore = new CAPStoresDAL();
+        DataTable dt = objStore.GetRoutesList();
+        ArrayList arrList = new ArrayList();
+       
+        foreach (DataRow dr in dt.Rows) {
+            arrList.Add(dr["RouteId"] + "|" + dr["RouteNo"] + "|" + dr["EventStatus"]);
+        }
+        return arrList;
+    }
+}

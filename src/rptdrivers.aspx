@@ -1,0 +1,20 @@
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
+    CodeFile="rptdrivers.aspx.cs" Inherits="Transport_rptdrivers" Title="" %>
+
+<asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
+
+    <div id="mainDiv" style="width:100%">
+        
+        <div style="padding:10px;">
+          <label style="font-size:1.5em;font-weight:bold;">Export Drivers List In Excel Format</label><br /><br />
+            <a href="ExcelDrivers.aspx"><img src="../images/exportexcel.jpg" alt="Export To Excel" title="Export To Excel" /></a> 
+        </div>
+        <div style="padding:20px;">
+            
+        </div>
+        <div style="padding:20px; height:215px;">
+            <label style="font-size:1.5em;font-weight:bold;">Export Vehicle List In Excel Format</label><br /><br />
+            <a href="ExcelVehicle.aspx"><img src="../images/exportexcel.jpg" alt="Export To Excel" title="Export To Excel" /></a> 
+        </div>
+    </div>
+</asp:Content>
