@@ -1,4 +1,4 @@
-<%@ Page Title="Untitled Page" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="ExpenditureHeads.aspx.cs" Inherits="Trnsport_ExpenditureHeads" %>
+<%@ Page Title="Untitled Page" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="ExpenditureHeads.aspx.cs" Inherits="Trnsport_ExpenditureHeads" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
     <script language="javascript" type="text/javascript" src="../js/jquery.blockUI.js"></script>

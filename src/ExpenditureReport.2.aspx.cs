@@ -14,25 +14,6 @@ public partial class Transport_ExpenditureReport : System.Web.UI.Page
     protected Label lblError;
     protected DropDownList ddlVehicle;
     protected DropDownList ddlExpenditure;
-    protected void Page_Load(object sender, EventArgs e)
-    {
-        Utility.RegisterTypeForAjax(typeof(Transport_ExpenditureReport));
-        if(!IsPostBack)
-        {
-            this.ddlVehicle.DataValueField = "vehicleid";
-            this.ddlVehicle.DataTextField = "registrationnumber";
-            NsCAPDAL.CAPStoresDAL objStores=new NsCAPDAL.CAPStoresDAL();
-            this.ddlVehicle.DataSource = objStores.GetVehicles();
-            this.ddlVehicle.DataBind();
-            this.ddlVehicle.Items.Insert(0,new ListItem("ALL","0"));
-
-            this.ddlExpenditure.DataValueField = "headid";
-            this.ddlExpenditure.DataTextField = "headname";
-            this.ddlExpenditure.DataSource = objStores.GetIncomeExpHeads('E');
-            this.ddlExpenditure.DataBind();
-            this.ddlExpenditure.Items.Insert(0, new ListItem("ALL", "0"));
-        }
-    }
     [Ajax.AjaxMethod]
     public string SubmitBtn(string fromDt, string toDt, int vehicleid,int expid)
     {

@@ -1,4 +1,4 @@
-<%@ Page Title="" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="ExpenditureReport.aspx.cs" Inherits="Transport_ExpenditureReport" %>
+<%@ Page Title="" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="ExpenditureReport.aspx.cs" Inherits="Transport_ExpenditureReport" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
     <script language="javascript"  type="text/javascript" src="../js/TableKeyNavigation.js"></script>

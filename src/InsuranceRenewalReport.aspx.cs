@@ -13,12 +13,4 @@ public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page
     /// page.
     /// </summary>
     cSqlDB _Conn = new cSqlDB();
-    protected void Page_Load(object sender, EventArgs e)
-    {
-          
-
-    }
-
-
-
 }

@@ -1,4 +1,4 @@
-public class Transport_InsuranceRenewalReport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
     protected System.Web.UI.HtmlControls.HtmlGenericControl divReport;
     protected System.Web.UI.WebControls.HiddenField hdnRenCnt;
     protected System.Web.UI.WebControls.HiddenField hdnPreCnt;

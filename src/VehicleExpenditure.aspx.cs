@@ -11,8 +11,9 @@ using System.Data.SqlClient;
 using Ajax;
 using System.Web.SessionState;
 using NsCAPDAL;
+using CERP;
 
-public class Trnsport_VehicleExpenditure : System.Web.UI.Page, IRequiresSessionState
+public partial class Trnsport_VehicleExpenditure : System.Web.UI.Page, IRequiresSessionState
 {
     protected DropDownList ddlVehNo;
     protected DropDownList ddlType;
@@ -21,6 +22,12 @@ public class Trnsport_VehicleExpenditure : System.Web.UI.Page, IRequiresSessionS
     CAPStoresDAL sdal = new CAPStoresDAL();
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserType"] == null || Session["Compcode"] == null || Session["Divcode"] == null || (string)(Session["Options"]) == "5")
+        {
+            Response.Redirect("~/ErrorPage.aspx?nolink=0");
+            return;
+        }
+
         Utility.RegisterTypeForAjax(typeof(Trnsport_VehicleExpenditure));
 
         if (!IsPostBack)
@@ -45,6 +52,28 @@ public class Trnsport_VehicleExpenditure : System.Web.UI.Page, IRequiresSessionS
             ddlType.Items.Insert(0, new ListItem("-Expenditure-", "0"));
             HtmlGenericControl hgcBody = (HtmlGenericControl)Master.FindControl("MasterBody");
             hgcBody.Attributes.Add("onload", "VehicleExpendOnLoad()");
+
+            string qry;
+            cSqlDB dbqD = new cSqlDB();
+            // Driver is turned into minus its absolute value and cast to one character, so only a
+            // Driver of 0 gives "0" and 1 gives "-"; a value such as -1 would need two characters.
+            qry = "select cast(-abs(Driver) as char(1)) as sex from " + Session["BaseCurrency"].ToString() + "_CERPTransParameters" +
+                    " where  CompCode=@CompCode  and DivCode=@DivCode";
+            SqlCommand cmdParams = new SqlCommand(qry);
+            cmdParams.Parameters.AddWithValue("@CompCode", Convert.ToString(Session["CompCode"]));
+            cmdParams.Parameters.AddWithValue("@DivCode", Convert.ToString(Session["DivCode"]));
+            DataSet ds = dbqD.FetchData(cmdParams);
+            // With no parameters row, the client flag is left at its page default.
+            if (ds.Tables[0].Rows.Count > 0)
+            {
+                if (Convert.ToInt16(ds.Tables[0].Rows[0]["sex"].ToString()) == -1)
+                {
+                    string script = "<script>_DrvDetailsFromMasters=false;</script>";
+                    // Registering the script turns off filling driver details from masters on the
+                    // client.
+                    Page.RegisterClientScriptBlock("", script);
+                }
+            }
         }
     }
 

@@ -13,9 +13,16 @@ using System.Text;
 public partial class Transport_VehicleFitness : System.Web.UI.Page
 {
     CAPStoresDAL storeDal;
+    string _vehicleNo;
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserType"] == null || Session["Compcode"] == null || Session["Divcode"] == null || (string)(Session["Options"]) == "5")
+        {
+            Response.Redirect("~/ErrorPage.aspx?nolink=0");
+            return;
+        }
+
         if (!IsPostBack)
         {
             storeDal = new CAPStoresDAL();

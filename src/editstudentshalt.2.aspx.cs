@@ -14,28 +14,6 @@ using System.Collections;
 public partial class Transport_editstudentshalt : System.Web.UI.Page
 {
     protected CAPStoresDAL objStore;
-    protected CAPDAL objDAL;
-    protected void Page_Load(object sender, EventArgs e)
-    {
-        if (!Page.IsCallback)
-        {
-            Ajax.Utility.RegisterTypeForAjax(typeof(Transport_editstudentshalt));
-            if (!IsPostBack)
-            {
-                objStore = new CAPStoresDAL();
-                DataTable dtRoutine = objStore.FillRoutineList("2", Convert.ToString((int)RoutineTypes.Passenger));
-                ddlRoute.DataSource = dtRoutine;
-                ddlRoute.DataTextField = dtRoutine.Columns["Name"].ToString();
-                ddlRoute.DataValueField = dtRoutine.Columns["RoutineId"].ToString();
-                ddlRoute.DataBind();
-                ddlRoute.Items.Insert(0, new ListItem("All", "0"));
-                CourseBranchSemester1.FillCoursesNBranches();
-            }
-             
-        }
-    }
-
-
     [Ajax.AjaxMethod]
     public string GetRouteStudents(int routineId)
     {

@@ -30,6 +30,7 @@ public partial class Transport_editstudentshalt : System.Web.UI.Page
             ddlRoute.DataSource = dt;
             ddlRoute.DataBind();
             ddlRoute.Attributes.Add("onchange", "_fillHalts(this)");
+            CourseBranchSemester1.FillCoursesNBranches();
             HtmlGenericControl div = (HtmlGenericControl)Master.FindControl("MasterBody");
             if (div != null)
             {

@@ -1,7 +1,12 @@
-public class logbook : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public partial class logbook : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
     private NsCAPDAL.CAPStoresDAL dal;
     protected System.Web.UI.WebControls.DropDownList ddlVehicleNo;
     protected void Page_Load(object sender, System.EventArgs e) {
+        if (Session["UserType"] == null || Session["Compcode"] == null || Session["Divcode"] == null || (string)(Session["Options"]) == "5") {
+            Response.Redirect("~/ErrorPage.aspx?nolink=0");
+            return;
+        }
+
         this.dal = new NsCAPDAL.CAPStoresDAL();
         Ajax.Utility.RegisterTypeForAjax(typeof(logbook));
         Ajax.Utility.RegisterTypeForAjax(typeof(AjaxGeneral));

@@ -1,5 +1,5 @@
 <%@ Page Title="Premium Amount" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeFile="premiumamount.aspx.cs" Inherits="Transport_premiumamount" %>
+    CodeBehind="premiumamount.aspx.cs" Inherits="Transport_premiumamount" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
     <script language="javascript" type="text/javascript">

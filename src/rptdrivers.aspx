@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeFile="rptdrivers.aspx.cs" Inherits="Transport_rptdrivers" Title="" %>
+    CodeBehind="rptdrivers.aspx.cs" Inherits="Transport_rptdrivers" Title="" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
 

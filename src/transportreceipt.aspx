@@ -1,4 +1,4 @@
-<%@ Page Title="" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="transportreceipt.aspx.cs" Inherits="transportreceipt" %>
+<%@ Page Title="" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="transportreceipt.aspx.cs" Inherits="transportreceipt" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
   <script language="javascript" type="text/javascript">
     var _ctlstudent, _divStu,_flag;
