@@ -249,10 +249,10 @@ create table tblVehicleRenewalHeads (
 create table tblVehicleRenewals (
     SerialNo        serial primary key,
     VehicleId       integer not null references tblVehicles (VehicleId),
-    HeadId          integer not null,
+    HeadId          integer not null references tblVehicleRenewalHeads (HeadId),
     RenewOn         date not null,
     PaidAmount      numeric(12,2) not null default 0,
-    NextRenDate     date,
+    NextRenDate     date not null,
     PrevDueDate     date null,
     UserId          integer
 );
