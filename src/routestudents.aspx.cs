@@ -171,9 +171,9 @@ public partial class Transport_routestudents : System.Web.UI.Page
             double _grandBalance = 0;
             foreach (DataRow dr in dtSemester.Rows)
             {
-                // Reset once per semester, not once per branch. With branches present, each
-                // branch's Sub Total line shows the running total for that semester so far. For
-                // example, branch A at 100 and branch B at 50 print 100 and then 150.
+                // Zeroed before each semester; with branches present, each branch's sums are also
+                // moved to the grand total and zeroed after its Sub Total line, so branch A at 100
+                // and branch B at 50 print 100 and then 50.
                 _subTotalCommit = 0;
                 _subTotalPaid = 0;
                 _subTotalBalance = 0;
@@ -199,6 +199,8 @@ public partial class Transport_routestudents : System.Web.UI.Page
                             sb.Append("<td align='right' class='cellBorder'>" + _subTotalPaid.ToString("#.00") + "</td>");
                             sb.Append("<td align='right' class='cellBorder'>" + _subTotalBalance.ToString("#.00") + "</td>");
                             sb.Append("</tr>");
+                            _grandCommit += _subTotalCommit; _grandPaid += _subTotalPaid; _grandBalance += _subTotalBalance;
+                            _subTotalCommit = 0; _subTotalPaid = 0; _subTotalBalance = 0;
                         }
 
                     }
@@ -219,8 +221,8 @@ public partial class Transport_routestudents : System.Web.UI.Page
                     }
 
                 }
-                // Added after the branch loop, so each semester's final running sum counts once
-                // toward the grand total.
+                // Added after the branch loop: the semester's sums when it has no branches (the
+                // branch sums were already added and zeroed above).
                 _grandCommit += _subTotalCommit;
                 _grandPaid += _subTotalPaid;
                 _grandBalance += _subTotalBalance;
@@ -338,7 +340,7 @@ public partial class Transport_routestudents : System.Web.UI.Page
             _subTotalPaid = 0;
             _subTotalBalance = 0;
 
-            if (dtStudent.Rows.Count > 0)
+            if (dtStudent.Rows.Count > 0 || dtEmployee.Rows.Count > 0)
             {
                 foreach (DataRow dr in dtStudent.Rows)
                 {
@@ -389,10 +391,9 @@ public partial class Transport_routestudents : System.Web.UI.Page
                 sb.Append("</tr>");
                 // The serial number starts again at 1 for the employee list.
                 j = 1;
-                // The employee rows are written only inside the branch where student rows exist.
-                // When no student rides the route, the "No data found" message is returned even if
-                // employees do.
-                if (dtStudent.Rows.Count > 0)
+                // The report is written when students or employees ride the route, so the employee
+                // rows show even when no student does; "No data found" means neither rides it.
+                if (dtEmployee.Rows.Count > 0)
                 {
                     foreach (DataRow dr in dtEmployee.Rows)
                     {
@@ -449,7 +450,7 @@ public partial class Transport_routestudents : System.Web.UI.Page
         }
         if (dtStudent != null)
         {
-            if (dtStudent.Rows.Count > 0)
+            if (dtStudent.Rows.Count > 0 || dtEmployee.Rows.Count > 0)
             {
 
                 sb.Append("<div id='tblReport' style='background-color:White'>");
@@ -513,7 +514,7 @@ public partial class Transport_routestudents : System.Web.UI.Page
                 sb.Append("</tr>");
                 // The employee numbering restarts at 1 after the students.
                 j = 1;
-                if (dtStudent.Rows.Count > 0)
+                if (dtEmployee.Rows.Count > 0)
                 {
                     foreach (DataRow dr in dtEmployee.Rows)
                     {
@@ -570,8 +571,7 @@ public partial class Transport_routestudents : System.Web.UI.Page
             }
         }
         // j is not reset per halt for students, so student numbering continues across halts. The
-        // employee block below resets it to 1, so student numbering after an employee block starts
-        // again from the employee count.
+        // employee blocks number their rows with their own counter k, from 1.
         int j = 1;
         double _totalCommit = 0;
         double _totalPaid = 0;
@@ -667,11 +667,11 @@ public partial class Transport_routestudents : System.Web.UI.Page
                         sb.Append("<td class='cellBorder'>Route</td>");
                         sb.Append("<td class='cellBorder'>Vehicle </td>");
                         sb.Append("</tr>");
-                        j = 1;
+                        int k = 1;
                         foreach (DataRow dr in arrDREmp)
                         {
                             sb.Append("<tr align='left'>");
-                            sb.Append("<td class='cellBorder'>" + j + "</td>");
+                            sb.Append("<td class='cellBorder'>" + k + "</td>");
                             sb.Append("<td class='cellBorder'>" + HtmlText(dr["EmployeeCode"]) + "</td>");
                             sb.Append("<td class='cellBorder'>" + HtmlText(dr["EmployeeName"]) + "</td>");
                             sb.Append("<td class='cellBorder'>" + HtmlText(dr["cellphone"]) + "</td>");
@@ -679,7 +679,7 @@ public partial class Transport_routestudents : System.Web.UI.Page
                             sb.Append("<td class='cellBorder'>" + HtmlText(dr["RouteNo"]) + "</td>");
                             sb.Append("<td class='cellBorder'>" + HtmlText(dr["VehicleNo"]) + "</td>");
                             sb.Append("</tr>");
-                            j++;
+                            k++;
                         }
                         sb.Append("</table>");
                         sb.Append("</td></tr>");
