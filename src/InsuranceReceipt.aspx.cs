@@ -14,10 +14,10 @@ public class Transport_InsuranceReceipt : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            // Each option's value is the registration number, and its shown text is the vehicle
-            // id.
-            ddlVehicle.DataValueField = "RegistrationNumber";
-            ddlVehicle.DataTextField = "VehicleId";
+            // Each option's value is the vehicle id, and its shown text is the registration
+            // number.
+            ddlVehicle.DataValueField = "VehicleId";
+            ddlVehicle.DataTextField = "RegistrationNumber";
             ddlVehicle.DataSource = storeDal.GetVehiclesList();
             ddlVehicle.DataBind();
             // The "select" entry has value "0", so the page script can tell when no vehicle has

@@ -14,8 +14,8 @@ public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page, Syst
             preTbl = renew.Tables[0];
             renTbl = renew.Tables[1];
             if ((preTbl.Rows.Count > 0) || (renTbl.Rows.Count > 0)) {
-                hdnPreCnt.Value = renTbl.Rows.Count.ToString();
-                hdnRenCnt.Value = preTbl.Rows.Count.ToString();
+                hdnPreCnt.Value = preTbl.Rows.Count.ToString();
+                hdnRenCnt.Value = renTbl.Rows.Count.ToString();
             }
             report.Append("<div id='tblReport' style='background-color:White'>");
             report.Append(General.ReportHead("INSURANCE PREMIUM/RENEWAL DUE DATES REPORT"));
