@@ -578,7 +578,7 @@ public partial class Transport_routestudents : System.Web.UI.Page
         double _totalBalance = 0;
         if (dtStudent != null)
         {
-            if (dtStudent.Rows.Count > 0)
+            if (dtStudent.Rows.Count > 0 || dtEmployee.Rows.Count > 0)
             {
 
                 sb.Append("<div id='tblReport' style='background-color:White'>");

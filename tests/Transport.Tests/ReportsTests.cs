@@ -112,12 +112,13 @@ namespace Transport.Tests
         }
 
         [Fact]
-        public void Route_and_vehicle_lists_show_staff_when_no_student_rides()
+        public void Route_vehicle_and_halt_lists_show_staff_when_no_student_rides()
         {
             int h = Halt(), v = Site.AddVehicle(Site.Unique("V")), r = Route(v, h);
             string e = Employee(r, h);
             Assert.Contains(e + "</td>", site.Text(RS, "ShowRouteReport", r, "R1", "R"));
             Assert.Contains(e + "</td>", site.Text(RS, "ShowVehicleReport", v, "V1"));
+            Assert.Contains(e + "</td>", site.Text(RS, "ShowHaltReport", h, new[] { h }, new[] { "H" }));
             Assert.Contains("No data found", site.Text(RS, "ShowRouteReport", Route(v, Halt()), "R2", "R"));
         }
 
