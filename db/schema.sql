@@ -107,7 +107,8 @@ create table INR_CERPTransSubMaster (
     DivCode             varchar(10) not null
 );
 
--- Expense types per user (vehicleexpenditure.2 binds SubCode/SubDetail from it).
+-- Transport parameters per company and division: a Driver of 1 turns off, in
+-- VehicleExpenditure, filling driver details from the masters.
 create table INR_CERPTransParameters (
     CompCode        varchar(10) not null,
     DivCode         varchar(10) not null,
@@ -312,6 +313,5 @@ create table tblVehicleExpenditure (
     Qty             numeric(12,3),
     Units           varchar(20),
     TranType        varchar(20),
-    Remarks         varchar(250),
-    UserId          integer
+    Remarks         varchar(250)
 );

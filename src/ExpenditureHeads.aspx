@@ -1,18 +1,18 @@
 <%@ Page Title="Untitled Page" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="ExpenditureHeads.aspx.cs" Inherits="Trnsport_ExpenditureHeads" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
-    <script language="javascript" type="text/javascript" src="../js/jquery.blockUI.js"></script>
+    <script language="javascript" type="text/javascript" src="../node_modules/jquery-blockui/jquery.blockUI.js"></script>
    <script language="javascript" type="text/javascript">       
       var _deletedColl=new Array(),_editColl=new Array("");
        var _slNumber = 0;
        var _existExp, _hdnexpname, _hdnexpid, _rowToDel, _divexpHead;
-       _divexpHead = $("#divexpHead");
-       _existExp = $("#tblExpeden");
-       _hdnexpname = $("#hdnExpname");
-       _hdnexpid = $("#hdnExpId");
+       var _modeButton = 'i', _moduleId = 8;
    function ExpHeadOnLoad()
    {              
-       FillGrid();
+       _divexpHead = $("#divexpHead");
+       _hdnexpname = $("#hdnExpname");
+       _hdnexpid = $("#hdnExpId");
+       OnrefreshGrid();
        
        }
        function OnEditRow(e)
@@ -55,7 +55,7 @@
             });
             if(_altFlag)
            RemoveElement($.trim(_hdnexpname.val())); 
-           
+           _modeButton = 'u';
            OnInsExpClick();
            
         }
@@ -83,6 +83,7 @@
             }
             if(_deleteFlag)
             {
+            if(Ajax.Mtd.DelExpenditure(_expId).value != "S") { alert("Couldn't Delete"); return false; }
             _existExp.find("tr").each(function (i)
             {
             var row = $(this);
@@ -95,6 +96,7 @@
 
             }
             });
+            OnrefreshGrid();
             }
             }
         }
@@ -148,6 +150,7 @@
         if(val.value != "")
             {
             _divexpHead.html(val);
+            _existExp = $("#tblExpeden");
             }
             else
             alert("Sorry,Unable to fetch Expenditure Types.Please refresh and retry !!");
@@ -167,6 +170,7 @@
             $.blockUI( { message: "<b>Saving Expenditure Heads...</b>" } );
                       
             var _ret=Ajax.Mtd.insUpdExpenditure(_modeButton,_expId,_expName,_moduleId);
+            $.unblockUI();
             if(_ret.error!=null)                
             {
                 alert("Sorry ,Unable to save.Please retry after refreshing !!");

@@ -34,7 +34,7 @@ public partial class Trnsport_ExpenditureHeads : System.Web.UI.Page
             dt = dal.GetExpenditureHeads(moduleId);
             if (dt.Rows.Count > 0)
             {
-                build.Append("<table cellpadding='2' id='tblExpeditch' style='width:60%' cellspacing='0' class='popupTable'>");
+                build.Append("<table cellpadding='2' id='tblExpeden' style='width:60%' cellspacing='0' class='popupTable'>");
                 build.Append("<tr class='gvHeaderStyle'><th align='left'>Expenditure Name</th><th style='width:5%'></th><th style='width:5%'></th></tr>");
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {

@@ -4,12 +4,15 @@
     <script language="javascript"  type="text/javascript" src="../js/TableKeyNavigation.js"></script>
    <script language="javascript" type="text/javascript">
        var _ddlVehicle, _ddlExpenditure, _txtfromdt, _txttodate, _btnview, _divReport;
+       $(function () {
+       $(".datePicker").datepicker({ dateFormat: 'dd/mm/yy', changeMonth: true, changeYear: true });
        _ddlVehicle = $("#<%=ddlVehicle.ClientID %>");
        _ddlExpenditure = $("#<%=ddlExpenditure.ClientID %>");
        _txtfromdate = $("#txtfromdate");
        _txttodate = $("#txttodate");
        _divReport = $("#divReport");
        _btnview = $("#btnView");
+       });
        var vehicleid = 0;
        var exppid = 0;
        document.onkeydown = fkeyevents;
@@ -31,7 +34,7 @@
            }
            var fromDt = _txtfromdate.val();
            var toDt = _txttodate.val();
-           if (new Date(fromDt).getTime() > new Date(toDt).getTime()) {
+           if ($.datepicker.parseDate("dd/mm/yy", fromDt) > $.datepicker.parseDate("dd/mm/yy", toDt)) {
                alert("To date must be equal or greater than from date");
                _txttodate.focus();
                return false;
@@ -49,6 +52,11 @@
            PrintPanel('tblReport');
        }
      
+        function OnReportClick() {
+            var ret = Ajax.Mtd.SubmitBtn(_txtfromdate.val(), _txttodate.val(), _ddlVehicle.val(), _ddlExpenditure.val());
+            if (ret.error == null && ret.value != null)
+                _divReport.html(ret.value).show();
+        }
         function OnaddBill() {
             window.location.href = "transportbill.aspx?FM=Report&VehicleId=" + vehicleid + "&ExpId=" + expid;
         }
@@ -97,6 +105,7 @@
             <tr>
                 <td colspan="2" align="center">
                     <input type="button" id="btnView" value="View" class="buttonStyle" onclick="OnViewClick()" />
+                    <input type="button" id="btnReport" value="Report" class="buttonStyle" onclick="OnReportClick()" />
                 </td>
             </tr>
             <tr>

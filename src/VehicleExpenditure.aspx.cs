@@ -55,9 +55,9 @@ public partial class Trnsport_VehicleExpenditure : System.Web.UI.Page, IRequires
 
             string qry;
             cSqlDB dbqD = new cSqlDB();
-            // Driver is turned into minus its absolute value and cast to one character, so only a
-            // Driver of 0 gives "0" and 1 gives "-"; a value such as -1 would need two characters.
-            qry = "select cast(-abs(Driver) as char(1)) as sex from " + Session["BaseCurrency"].ToString() + "_CERPTransParameters" +
+            // Driver is turned into minus its absolute value and cast to two characters, so a
+            // Driver of 0 gives "0" and 1 gives "-1".
+            qry = "select cast(-abs(Driver) as char(2)) as sex from " + Session["BaseCurrency"].ToString() + "_CERPTransParameters" +
                     " where  CompCode=@CompCode  and DivCode=@DivCode";
             SqlCommand cmdParams = new SqlCommand(qry);
             cmdParams.Parameters.AddWithValue("@CompCode", Convert.ToString(Session["CompCode"]));
