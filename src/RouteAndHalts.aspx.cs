@@ -45,7 +45,7 @@ public partial class RouteAndHalts : System.Web.UI.Page
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 str.Append("<tr>");
-                for (int j = 0; j < dt.Columns.Count; j++)
+                for (int j = 0; j < 6; j++) // the six columns under the header (GetRoutesList has more)
                 {
                     if (j == 0)
                     {

@@ -50,9 +50,9 @@ public partial class Transport_rptdrivers : System.Web.UI.Page
                 double tm;
                 foreach (DataRow dr in dtBooks.Rows)
                 {
-                    // The valid date is converted from the display format before parsing, and a
-                    // value that cannot be parsed throws and stops the whole report.
-                    dt = DateTime.Parse(General.DateConversion(dr["validdate"].ToString()));
+                    // The valid date is converted from the display format before parsing; a driver
+                    // saved without one gets no day count.
+                    bool hasDate = DateTime.TryParse(General.DateConversion(dr["validdate"].ToString()), out dt);
                     // Days left until the licence expires, measured from the current Indian time;
                     // the value goes negative once it has expired.
                     TimeSpan ts = dt - General.ConvertUTCTimeToIndianTime();
@@ -66,7 +66,8 @@ public partial class Transport_rptdrivers : System.Web.UI.Page
                     sbHTML.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(dr["licenceno"].ToString()) + "</td>");
                     // The floored day count is placed in title and name for client-side use. For
                     // example, 10.7 days left gives 10, and 0.5 days past expiry gives -1.
-                    sbHTML.Append("<td class='cellBorder' align='left' title='" + Math.Floor(tm) + "' name='" + Math.Floor(tm) + "'>" + HttpUtility.HtmlEncode(dr["validdate"].ToString()) + "</td>");
+                    string days = hasDate ? Math.Floor(tm).ToString() : "";
+                    sbHTML.Append("<td class='cellBorder' align='left' title='" + days + "' name='" + days + "'>" + HttpUtility.HtmlEncode(dr["validdate"].ToString()) + "</td>");
                     sbHTML.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(dr["experience"].ToString()) + "</td>");
                     sbHTML.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(dr["mobileno"].ToString()) + "</td>");
                     sbHTML.Append("</tr>");

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ExcelDrivers.aspx.cs" Inherits="ExcelDrivers" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ExcelVehicle.aspx.cs" Inherits="ExcelVehicle" %>
