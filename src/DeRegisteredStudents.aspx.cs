@@ -103,10 +103,8 @@ public class Transport_DeRegisteredStudents : System.Web.UI.Page
             }
             str.Append("</table>");
             str.Append("</div>");
-            // Only the employee loop's count reaches this test. The utility buttons appear when at
-            // least one employee was listed, whatever the student count; with students only, no
-            // buttons are added.
-            if (count > 1)
+            // The utility buttons appear when at least one student or employee was listed.
+            if (dt.Rows.Count + dt1.Rows.Count > 0)
             {
                 str.Append("<br/>" + General.AppendUtilityButtons(true, ""));
             }

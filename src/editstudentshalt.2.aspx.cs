@@ -21,6 +21,10 @@ public partial class Transport_editstudentshalt : System.Web.UI.Page
         objStore = new CAPStoresDAL();
 
         DataTable dtStudents = objStore.GetSudentHaltDetails(routineId,1);
+        sb.Append("<table width='75%' class='popupTable' cellspacing='0' id='tblRouteStudents'>");
+        foreach (DataRow dr in dtStudents.Rows)
+            sb.Append("<tr align='left'><td>" + Encode(dr["RollNo"].ToString()) + "</td><td>" + Encode(dr["StudentName"].ToString()) + "</td><td>" + Encode(dr["Halt"].ToString()) + "</td></tr>");
+        sb.Append("</table>");
         return sb.ToString();
     }
 

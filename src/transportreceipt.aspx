@@ -34,6 +34,10 @@
          _divStu.hide();
          _ctlstudent.val("");
     }
+    function refreshdatassc()
+    {
+        StudentBlur();
+    }
     function OnSubmitClk()
     {
         

@@ -27,7 +27,7 @@ public partial class transportreceipt : System.Web.UI.Page
         ds = storDal.GetStudentTransportDue(rollno);
         if (ds != null)
         {
-            if (ds.Tables.Count > 1)
+            if (ds.Tables.Count > 1 && ds.Tables[0].Rows.Count > 0)
             {
                 DataTable dtt = new DataTable();
                 dtt = ds.Tables[0];
@@ -36,7 +36,7 @@ public partial class transportreceipt : System.Web.UI.Page
                 build.Append("<tr><td align='right'><b>Branch :</b></td><td>" + HttpUtility.HtmlEncode(dtt.Rows[0]["Branch"].ToString()) + "</td>");
                 build.Append("<td align='right'><b>Semester :</b></td><td>" + HttpUtility.HtmlEncode(dtt.Rows[0]["Semester"].ToString()) + "</td></tr></table>");
             }
-            if (ds.Tables.Count == 2)
+            if (ds.Tables.Count == 2 && ds.Tables[0].Rows.Count > 0)
             {
                 DataTable dt = new DataTable();
                 dt = ds.Tables[1];
