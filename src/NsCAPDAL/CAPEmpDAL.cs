@@ -27,22 +27,14 @@ namespace NsCAPDAL
         /// <summary>Subscribes each row's employee at its route and halt; one already subscribed is left as is.</summary>
         public string InsertEmployeeSubscriptions(DataTable rows)
         {
-            try
+            return Db.Run(delegate(Func<string, object[], int> run)
             {
-                Db.Transaction(delegate(Func<string, object[], int> run)
-                {
-                    foreach (DataRow r in rows.Rows)
-                        run("insert into tblEmployeeHalts (EmployeeId, RouteId, HaltId, SubDate, Amount) select @emp, @route, @halt, cast(@date as date), @amount " +
-                            "where not exists (select 1 from tblEmployeeHalts where EmployeeId = @emp and IsActive)",
-                            new object[] { "@emp", Convert.ToInt32(r["EmployeeId"]), "@route", Convert.ToInt32(r["RouteId"]), "@halt", Convert.ToInt32(r["HaltId"]),
-                                "@date", r["Date"], "@amount", Convert.ToDecimal(r["Amount"]) });
-                });
-                return "S";
-            }
-            catch (Exception ex)
-            {
-                return ex.Message;
-            }
+                foreach (DataRow r in rows.Rows)
+                    run("insert into tblEmployeeHalts (EmployeeId, RouteId, HaltId, SubDate, Amount) select @emp, @route, @halt, cast(@date as date), @amount " +
+                        "where not exists (select 1 from tblEmployeeHalts where EmployeeId = @emp and IsActive)",
+                        new object[] { "@emp", Convert.ToInt32(r["EmployeeId"]), "@route", Convert.ToInt32(r["RouteId"]), "@halt", Convert.ToInt32(r["HaltId"]),
+                            "@date", r["Date"], "@amount", Convert.ToDecimal(r["Amount"]) });
+            });
         }
 
         /// <summary>Ends the active subscriptions at the route and halt of the comma-separated employee ids, today, with the remarks.</summary>

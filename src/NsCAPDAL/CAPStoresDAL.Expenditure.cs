@@ -11,7 +11,7 @@ namespace NsCAPDAL
 
         static object[] BillParams(int vehicleId, int expId, string fromDate, string toDate)
         {
-            return new object[] { "@veh", vehicleId, "@exp", expId, "@from", fromDate == "" ? null : fromDate, "@to", toDate == "" ? null : toDate };
+            return new object[] { "@veh", vehicleId, "@exp", expId, "@from", DateOrNull(fromDate), "@to", DateOrNull(toDate) };
         }
 
         public string DeleteExpenditureHead(int expId)
@@ -54,7 +54,7 @@ namespace NsCAPDAL
                 "e.BillAmount, e.Remarks, e.BilledBy, e.MiscCharges, cast(coalesce(e.Qty, 0) as float8) as Qty, e.Units from tblVehicleExpenditure e " +
                 "join tblVehicles v on v.VehicleId = e.VehicleId left join tblExpenditureHeads h on h.ExpenditureId = e.ExpenditureId " +
                 "where e.VehicleId = @veh and (cast(@d as date) is null or e.BillDate = cast(@d as date)) order by e.BillDate, e.SerialNo",
-                "@veh", vehId, "@d", billDate == "" ? null : billDate);
+                "@veh", vehId, "@d", DateOrNull(billDate));
         }
 
         public string InsertUpdateExpenditureHead(char mode, int expId, string name, int moduleId)
@@ -72,7 +72,7 @@ namespace NsCAPDAL
 
         public string InsertVehicleExpenditure(int serialNo, int vehId, int expId, string billNo, string billDate, double amount, string billedBy, double miscCharges, double qty, string units, string tranType, string remarks, string expHead)
         {
-            object[] values = { "@sl", serialNo, "@veh", vehId, "@exp", expId, "@no", billNo, "@d", billDate == "" ? null : billDate, "@amt", amount, "@by", billedBy,
+            object[] values = { "@sl", serialNo, "@veh", vehId, "@exp", expId, "@no", billNo, "@d", DateOrNull(billDate), "@amt", amount, "@by", billedBy,
                 "@misc", miscCharges, "@qty", qty, "@units", units, "@type", tranType, "@rem", remarks };
             if (serialNo == 0)
                 Db.Execute("insert into tblVehicleExpenditure (VehicleId, ExpenditureId, BillNumber, BillDate, BillAmount, BilledBy, MiscCharges, Qty, Units, TranType, Remarks) " +

@@ -58,7 +58,7 @@ namespace NsCAPDAL
                 "InsurerCode = excluded.InsurerCode, InsurerName = excluded.InsurerName, TotalPremium = excluded.TotalPremium, TotalVehicleValue = excluded.TotalVehicleValue, " +
                 "CertificateNo = excluded.CertificateNo",
                 "@id", vehId, "@no", policyNo, "@name", policyName, "@comp", companyName, "@prem", premium, "@mat", matureAmt, "@term", matureTerm.ToString(),
-                "@cond", conditions, "@ben", benefits, "@from", fromDate == "" ? null : fromDate, "@to", toDate == "" ? null : toDate,
+                "@cond", conditions, "@ben", benefits, "@from", DateOrNull(fromDate), "@to", DateOrNull(toDate),
                 "@icode", insrCode, "@iname", insrName, "@tprem", totalPremium, "@tval", totalVehValue, "@cert", certNo);
             return "S";
         }
@@ -66,7 +66,7 @@ namespace NsCAPDAL
         public string InsertVehicleInsuranceReceipt(int vehId, string receiptNo, string receiptDate, int amount)
         {
             Db.Execute("insert into tblVehicleInsuranceReceipts (VehicleId, ReceiptNo, ReceiptDate, Amount) values (@id, @no, cast(@date as date), @amt)",
-                "@id", vehId, "@no", receiptNo, "@date", receiptDate == "" ? null : receiptDate, "@amt", amount);
+                "@id", vehId, "@no", receiptNo, "@date", DateOrNull(receiptDate), "@amt", amount);
             return "S";
         }
 
@@ -75,7 +75,7 @@ namespace NsCAPDAL
             int added = Db.Execute("insert into tblVehicleInsuranceReceipts (VehicleId, ReceiptNo, ReceiptDate, Amount, FromDate, ToDate, PolicyNo, UserId) " +
                 "select @id, @no, cast(@date as date), @amt, cast(@from as date), cast(@to as date), @policy, @user where not exists (select 1 from tblVehicleInsuranceReceipts " +
                 "where VehicleId = @id and PolicyNo = @policy and FromDate = cast(@from as date))",
-                "@id", vehId, "@no", receiptNo, "@date", receiptDate == "" ? null : receiptDate, "@amt", amount,
+                "@id", vehId, "@no", receiptNo, "@date", DateOrNull(receiptDate), "@amt", amount,
                 "@from", fromDate, "@to", toDate, "@policy", policyNo, "@user", userId);
             return added == 0 ? "SA" : "S";
         }

@@ -85,7 +85,7 @@ namespace NsCAPDAL
         {
             string from = "from tblLogBook l join tblVehicles v on v.VehicleId = l.VehicleId where (@v = 0 or l.VehicleId = @v) " +
                 "and l.TravelDate between cast(@f as date) and cast(@t as date) ";
-            object[] values = { "@v", vehicleId, "@f", fromDate == "" ? null : fromDate, "@t", toDate == "" ? null : toDate };
+            object[] values = { "@v", vehicleId, "@f", DateOrNull(fromDate), "@t", DateOrNull(toDate) };
             if (reportType == 'D')
                 return Db.Table("select to_char(l.TravelDate, 'DD/MM/YYYY') as traveldate, v.RegistrationNumber as vehicleno, l.StartPlace as startplace, " +
                     "l.DestinationPlace as destinationplace, l.StartReading as startreading, l.EndReading as endreading, l.EndReading - l.StartReading as km " +

@@ -16,35 +16,21 @@ namespace NsCAPDAL
         const string RouteHaltsSql = "select rh.RouteId, rh.HaltId, h.HaltName as Halt, rh.Amount, coalesce(rh.BusTime, '') as BusTime " +
             "from tblRouteHalts rh join tblHalts h on h.HaltId = rh.HaltId";
 
-        /// <summary>Runs the statements in one transaction: "S", or the database's message.</summary>
-        static string Run(Action<Func<string, object[], int>> work)
-        {
-            try
-            {
-                Db.Transaction(work);
-                return "S";
-            }
-            catch (Exception e)
-            {
-                return e.Message;
-            }
-        }
-
         public string DeleteDriver(int driverId)
         {
-            return Run(run => run("delete from tblDrivers where DriverId = @id", new object[] { "@id", driverId }));
+            return Db.Run("delete from tblDrivers where DriverId = @id", "@id", driverId);
         }
 
         public string DeleteHalt(int haltId)
         {
             object[] id = { "@id", haltId };
-            return Run(run => { run("delete from tblRouteHalts where HaltId = @id", id); run("delete from tblHalts where HaltId = @id", id); });
+            return Db.Run(run => { run("delete from tblRouteHalts where HaltId = @id", id); run("delete from tblHalts where HaltId = @id", id); });
         }
 
         public string DeleteRoute(int routeId)
         {
             object[] id = { "@id", routeId };
-            return Run(run => { run("delete from tblRouteHalts where RouteId = @id", id); run("delete from tblRoutes where RouteId = @id", id); });
+            return Db.Run(run => { run("delete from tblRouteHalts where RouteId = @id", id); run("delete from tblRoutes where RouteId = @id", id); });
         }
 
         public DataTable GetDriversList()
@@ -87,20 +73,20 @@ namespace NsCAPDAL
 
         public string InsertUpdateDriver(int driverId, int employeeId, string code, string name, string address, string mobileNo, string dob, string doj, string licenceNo, string validDate, double experience)
         {
-            object[] v = { "@id", driverId, "@emp", employeeId, "@code", code, "@name", name, "@addr", address, "@mob", mobileNo, "@dob", dob == "" ? null : dob,
-                "@doj", doj == "" ? null : doj, "@lic", licenceNo, "@valid", validDate == "" ? null : validDate, "@exp", experience };
-            return Run(run => run(driverId == 0
+            object[] v = { "@id", driverId, "@emp", employeeId, "@code", code, "@name", name, "@addr", address, "@mob", mobileNo, "@dob", DateOrNull(dob),
+                "@doj", DateOrNull(doj), "@lic", licenceNo, "@valid", DateOrNull(validDate), "@exp", experience };
+            return Db.Run(driverId == 0
                 ? "insert into tblDrivers (EmployeeId, DriverCode, DriverName, CorrespondAddress, MobileNo, DOB, DOJ, LicenceNo, ValidDate, Experience) " +
                   "values (nullif(@emp, 0), @code, @name, @addr, @mob, cast(@dob as date), cast(@doj as date), @lic, cast(@valid as date), @exp)"
                 : "update tblDrivers set EmployeeId = nullif(@emp, 0), DriverCode = @code, DriverName = @name, CorrespondAddress = @addr, MobileNo = @mob, DOB = cast(@dob as date), " +
-                  "DOJ = cast(@doj as date), LicenceNo = @lic, ValidDate = cast(@valid as date), Experience = @exp where DriverId = @id", v));
+                  "DOJ = cast(@doj as date), LicenceNo = @lic, ValidDate = cast(@valid as date), Experience = @exp where DriverId = @id", v);
         }
 
         public string InsertUpdateHalt(int haltId, string haltName, double amount)
         {
             object[] v = { "@id", haltId, "@name", haltName, "@amt", amount };
-            return Run(run => run(haltId == 0 ? "insert into tblHalts (HaltName, Amount) values (@name, @amt)"
-                : "update tblHalts set HaltName = @name, Amount = @amt where HaltId = @id", v));
+            return Db.Run(haltId == 0 ? "insert into tblHalts (HaltName, Amount) values (@name, @amt)"
+                : "update tblHalts set HaltName = @name, Amount = @amt where HaltId = @id", v);
         }
 
         public string InsertUpdateRoute(int routeId, string routeNo, int vehicleId, int startPointId, int driverId, DataTable halts)
@@ -114,7 +100,7 @@ namespace NsCAPDAL
         static string SaveRoute(int routeId, string routeNo, int vehicleId, int startPointId, int driverId, int[] haltIds, decimal[] amounts, string[] times)
         {
             object[] v = { "@id", routeId, "@no", routeNo, "@veh", vehicleId, "@sp", startPointId, "@dr", driverId, "@halts", haltIds, "@amts", amounts, "@times", times };
-            return Run(run =>
+            return Db.Run(run =>
             {
                 run(routeId == 0 ? "insert into tblRoutes (RouteNo, VehicleId, StartPointId, DriverId) values (@no, nullif(@veh, 0), nullif(@sp, 0), nullif(@dr, 0))"
                     : "update tblRoutes set RouteNo = @no, VehicleId = nullif(@veh, 0), StartPointId = nullif(@sp, 0), DriverId = nullif(@dr, 0) where RouteId = @id", v);
@@ -151,7 +137,7 @@ namespace NsCAPDAL
 
         public string UpdateHaltRoute(string sql)
         {
-            return Run(run => run(sql, new object[0]));
+            return Db.Run(sql);
         }
     }
 }

@@ -7,11 +7,6 @@ namespace NsCAPDAL
     {
         const string ActiveRow = "select 1 from tblStudentHalts a where a.RollNumber = @roll and a.IsActive";
 
-        static object DateOrNull(string date)
-        {
-            return string.IsNullOrEmpty(date) ? null : date;
-        }
-
         /// <summary>Subscribes each listed student who has no active subscription yet.</summary>
         public string AssignHaltToStudents(int haltId, int routeId, DataTable students)
         {
@@ -96,17 +91,12 @@ namespace NsCAPDAL
         }
 
         /// <summary>T0 the course's branches, T1 its semesters, T2 its students with an active
-        /// subscription; branch or semester 0 means all.</summary>
+        /// subscription (the reports' StudentRows); branch or semester 0 means all.</summary>
         public DataSet GetTransportStudents(int courseId, int branchId, int semesterId)
         {
             return Db.Tables("select BranchId, Branch from tblBranches where CourseId = @c and (@b = 0 or BranchId = @b) order by BranchId; " +
                 "select SemesterId, SemesterName from tblSemesters where CourseId = @c and (@s = 0 or SemesterId = @s) order by SemesterId; " +
-                "select s.BranchId, s.SemesterId, s.RollNumber as RollNo, s.StudentName, s.MobileNumber, s.FatherMobileNumber, s.MotherMobileNumber, " +
-                "coalesce(r.RouteNo, '') as RouteNo, coalesce(v.RegistrationNumber, '') as VehicleNo, coalesce(t.HaltName, '') as Halt, " +
-                "h.AmountPayable as Amount, h.AmountPaid, h.AmountPayable - h.AmountPaid as BalanceAmount " +
-                "from tblStudentHalts h join tblStudents s on s.RollNumber = h.RollNumber left join tblRoutes r on r.RouteId = h.RouteId " +
-                "left join tblVehicles v on v.VehicleId = r.VehicleId left join tblHalts t on t.HaltId = h.HaltId " +
-                "where h.IsActive and s.CourseId = @c and (@b = 0 or s.BranchId = @b) and (@s = 0 or s.SemesterId = @s) order by s.RollNumber",
+                StudentRows + "and s.CourseId = @c and (@b = 0 or s.BranchId = @b) and (@s = 0 or s.SemesterId = @s) order by s.RollNumber",
                 "@c", courseId, "@b", branchId, "@s", semesterId);
         }
 

@@ -5,41 +5,27 @@ namespace NsCAPDAL
 {
     public partial class CAPStoresDAL
     {
-        /// <summary>Runs one upkeep statement: "S" when it ran, else the error's message.</summary>
-        static string UpkeepExecute(string sql, params object[] nameValues)
-        {
-            try
-            {
-                Db.Execute(sql, nameValues);
-                return "S";
-            }
-            catch (Exception ex)
-            {
-                return ex.Message;
-            }
-        }
-
         static object UpkeepDate(string date)
         {
-            return string.IsNullOrEmpty(date) ? null : General.DateConversion(date);
+            return DateOrNull(General.DateConversion(date));
         }
 
         public string DeleteLogBook(int serialNo)
         {
-            return UpkeepExecute("delete from tblLogBook where SerialNo = @s", "@s", serialNo);
+            return Db.Run("delete from tblLogBook where SerialNo = @s", "@s", serialNo);
         }
 
         /// <summary>Removes the renewal; the vehicle's due date under the head is then the previous
         /// renewal's next date again (GetVehicleRenewalDetails reads it from the latest row).</summary>
         public string DeleteVehicleRenewal(int vehicleId, int headId, int serialNo, string renewDate, string dueDate, double paidAmount)
         {
-            return UpkeepExecute("delete from tblVehicleRenewals where SerialNo = @s and VehicleId = @v and HeadId = @h",
+            return Db.Run("delete from tblVehicleRenewals where SerialNo = @s and VehicleId = @v and HeadId = @h",
                 "@s", serialNo, "@v", vehicleId, "@h", headId);
         }
 
         public string DeleteVehicleRenewalHead(int headId)
         {
-            return UpkeepExecute("delete from tblVehicleRenewalHeads where HeadId = @h", "@h", headId);
+            return Db.Run("delete from tblVehicleRenewalHeads where HeadId = @h", "@h", headId);
         }
 
         /// <summary>The vehicle's trips on the day; the date comes as the page shows it (dd/MM/yyyy).</summary>
@@ -81,9 +67,9 @@ namespace NsCAPDAL
         {
             object[] values = { "@s", serialNo, "@v", vehId, "@d", UpkeepDate(travelDate), "@sr", startReading, "@er", endReading, "@sp", startPlace, "@dp", destPlace };
             if (serialNo == 0)
-                return UpkeepExecute("insert into tblLogBook (VehicleId, TravelDate, StartReading, EndReading, StartPlace, DestinationPlace) " +
+                return Db.Run("insert into tblLogBook (VehicleId, TravelDate, StartReading, EndReading, StartPlace, DestinationPlace) " +
                     "values (@v, cast(@d as date), @sr, @er, @sp, @dp)", values);
-            return UpkeepExecute("update tblLogBook set VehicleId = @v, TravelDate = cast(@d as date), StartReading = @sr, EndReading = @er, " +
+            return Db.Run("update tblLogBook set VehicleId = @v, TravelDate = cast(@d as date), StartReading = @sr, EndReading = @er, " +
                 "StartPlace = @sp, DestinationPlace = @dp where SerialNo = @s", values);
         }
 
@@ -91,22 +77,22 @@ namespace NsCAPDAL
         {
             object[] values = { "@s", serialNo, "@v", vehId, "@no", fcNo, "@f", UpkeepDate(fromDate), "@t", UpkeepDate(toDate), "@a", amount };
             if (serialNo == 0)
-                return UpkeepExecute("insert into tblVehicleFitness (VehicleId, FCNo, ValidFrom, ValidTo, Amount) " +
+                return Db.Run("insert into tblVehicleFitness (VehicleId, FCNo, ValidFrom, ValidTo, Amount) " +
                     "values (@v, @no, cast(@f as date), cast(@t as date), @a)", values);
-            return UpkeepExecute("update tblVehicleFitness set VehicleId = @v, FCNo = @no, ValidFrom = cast(@f as date), ValidTo = cast(@t as date), " +
+            return Db.Run("update tblVehicleFitness set VehicleId = @v, FCNo = @no, ValidFrom = cast(@f as date), ValidTo = cast(@t as date), " +
                 "Amount = @a where SerialNo = @s", values);
         }
 
         public string InsertUpdateVehicleRenewalHead(int headId, string headName)
         {
             if (headId == 0)
-                return UpkeepExecute("insert into tblVehicleRenewalHeads (HeadName) values (@n)", "@n", headName);
-            return UpkeepExecute("update tblVehicleRenewalHeads set HeadName = @n where HeadId = @h", "@n", headName, "@h", headId);
+                return Db.Run("insert into tblVehicleRenewalHeads (HeadName) values (@n)", "@n", headName);
+            return Db.Run("update tblVehicleRenewalHeads set HeadName = @n where HeadId = @h", "@n", headName, "@h", headId);
         }
 
         public string SaveVehicleRenewalPayment(int vehicleId, int headId, string paymentDate, double amount, string nextRenewalDate, int userId, string dueDate)
         {
-            return UpkeepExecute("insert into tblVehicleRenewals (VehicleId, HeadId, RenewOn, PaidAmount, NextRenDate, PrevDueDate, UserId) " +
+            return Db.Run("insert into tblVehicleRenewals (VehicleId, HeadId, RenewOn, PaidAmount, NextRenDate, PrevDueDate, UserId) " +
                 "values (@v, @h, cast(@p as date), @a, cast(@n as date), cast(@d as date), @u)",
                 "@v", vehicleId, "@h", headId, "@p", UpkeepDate(paymentDate), "@a", amount, "@n", UpkeepDate(nextRenewalDate), "@d", UpkeepDate(dueDate), "@u", userId);
         }

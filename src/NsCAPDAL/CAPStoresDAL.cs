@@ -9,6 +9,12 @@ namespace NsCAPDAL
     /// </summary>
     public partial class CAPStoresDAL
     {
+        /// <summary>A date text as a parameter value: an empty one is NULL (cast('' as date) fails).</summary>
+        static object DateOrNull(string date)
+        {
+            return string.IsNullOrEmpty(date) ? null : date;
+        }
+
         public DataTable GetVehiclesList()
         {
             return Db.Table("select VehicleId, RegistrationNumber, VehicleType, Model, Capacity from tblVehicles order by RegistrationNumber");
@@ -23,7 +29,7 @@ namespace NsCAPDAL
         public string InsertUpdateVehicle(int vehId, string vehNo, string vehType, int vehCost, string model, string engineNo, string chassisNo, string make, int capacity, string purchaseDate, string purchasedFrom, string billNo, string dcNo, string docFileName)
         {
             object[] values = { "@id", vehId, "@no", vehNo, "@type", vehType, "@cost", vehCost, "@model", model, "@engine", engineNo, "@chassis", chassisNo,
-                "@make", make, "@cap", capacity, "@pdate", purchaseDate == "" ? null : purchaseDate, "@from", purchasedFrom, "@bill", billNo, "@dc", dcNo, "@doc", docFileName };
+                "@make", make, "@cap", capacity, "@pdate", DateOrNull(purchaseDate), "@from", purchasedFrom, "@bill", billNo, "@dc", dcNo, "@doc", docFileName };
             if (vehId == 0)
                 Db.Execute("insert into tblVehicles (RegistrationNumber, VehicleType, VehicleCost, Model, EngineNumber, ChassisNumber, Make, Capacity, PurchaseDate, PurchasedFrom, BillNumber, DCNumber, DocFileName) " +
                     "values (@no, @type, @cost, @model, @engine, @chassis, @make, @cap, cast(@pdate as date), @from, @bill, @dc, @doc)", values);

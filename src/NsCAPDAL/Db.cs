@@ -48,23 +48,22 @@ namespace NsCAPDAL
 
         public static object Scalar(string sql, params object[] nameValues)
         {
-            using (NpgsqlConnection con = new NpgsqlConnection(ConnectionString))
-            using (NpgsqlCommand cmd = Command(sql, nameValues))
-            {
-                con.Open();
-                cmd.Connection = con;
-                return cmd.ExecuteScalar();
-            }
+            return Open(Command(sql, nameValues), cmd => cmd.ExecuteScalar());
         }
 
         public static int Execute(string sql, params object[] nameValues)
         {
+            return Open(Command(sql, nameValues), cmd => cmd.ExecuteNonQuery());
+        }
+
+        static T Open<T>(NpgsqlCommand cmd, Func<NpgsqlCommand, T> run)
+        {
             using (NpgsqlConnection con = new NpgsqlConnection(ConnectionString))
-            using (NpgsqlCommand cmd = Command(sql, nameValues))
+            using (cmd)
             {
                 con.Open();
                 cmd.Connection = con;
-                return cmd.ExecuteNonQuery();
+                return run(cmd);
             }
         }
 
@@ -88,6 +87,26 @@ namespace NsCAPDAL
                     tr.Commit();
                 }
             }
+        }
+
+        /// <summary>Runs the statements in one transaction: "S", or the database's message.</summary>
+        public static string Run(Action<Func<string, object[], int>> work)
+        {
+            try
+            {
+                Transaction(work);
+                return "S";
+            }
+            catch (Exception e)
+            {
+                return e.Message;
+            }
+        }
+
+        /// <summary>Runs one statement: "S", or the database's message.</summary>
+        public static string Run(string sql, params object[] nameValues)
+        {
+            return Run(run => run(sql, nameValues));
         }
     }
 }
