@@ -2,6 +2,7 @@
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
     <script language="javascript" type="text/javascript" src="../node_modules/jquery-blockui/jquery.blockUI.js"></script>
+    <script language="javascript"  type="text/javascript" src="../js/TableKeyNavigation.js"></script>
    <script language="javascript" type="text/javascript">       
       var _deletedColl=new Array(),_editColl=new Array("");
        var _slNumber = 0;

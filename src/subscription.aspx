@@ -9,9 +9,15 @@
         $("#divDesub").toggle(type == "D");
         $("#divFee").toggle(type == "F");
         $(".datePicker").datepicker({ dateFormat: 'dd/mm/yy', changeMonth: true, changeYear: true });
+        _fillHaltsAndRoutes();
+    }
+    function _fillHaltsAndRoutes()
+    {
         var ret = Ajax.Mtd.FillHaltNames();
         if (ret.error == null && ret.value != null)
             $("#divHalts").html(ret.value);
+        $("#divRoutes").html('<select id="ddlroute"><option value="0">-Route-</option></select>');
+        $("#txtAmount").val("");
     }
     function getAmount(val)
     {
@@ -47,7 +53,7 @@
         if (amount == "" || isNaN(amount)) { alert("Enter valid amount"); $("#txtAmount").focus(); return false; }
         if (date == "") { alert("Select date"); $("#txtDate").focus(); return false; }
         var ret = Ajax.Mtd.saveSubscription(rollNo, halt.split("*")[0], amount, date, $("#ddlTransType").val(), routeId);
-        if (ret.error == null && ret.value == "S") { alert("Subscribed successfully"); $("#txtRollNo").val(""); }
+        if (ret.error == null && ret.value == "S") { alert("Subscribed successfully"); $("#txtRollNo").val(""); _fillHaltsAndRoutes(); }
         else if (ret.error == null && ret.value == "SA") alert("Student has already subscribed");
         else alert("Unable to subscribe: " + (ret.error ? ret.error.Message : ret.value));
     }

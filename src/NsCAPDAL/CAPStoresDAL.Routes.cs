@@ -16,6 +16,13 @@ namespace NsCAPDAL
         const string RouteHaltsSql = "select rh.RouteId, rh.HaltId, h.HaltName as Halt, rh.Amount, coalesce(rh.BusTime, '') as BusTime " +
             "from tblRouteHalts rh join tblHalts h on h.HaltId = rh.HaltId";
 
+        // Brings the active student and staff subscriptions onto the route that their halt is now on,
+        // once a halt has left their route (run after each halt or route move, in its transaction).
+        const string RidersToHaltRoute = "with s as (update tblStudentHalts a set RouteId = rh.RouteId from tblRouteHalts rh where a.IsActive and rh.HaltId = a.HaltId " +
+            "and not exists (select 1 from tblRouteHalts o where o.HaltId = a.HaltId and o.RouteId = a.RouteId)) " +
+            "update tblEmployeeHalts a set RouteId = rh.RouteId from tblRouteHalts rh where a.IsActive and rh.HaltId = a.HaltId " +
+            "and not exists (select 1 from tblRouteHalts o where o.HaltId = a.HaltId and o.RouteId = a.RouteId)";
+
         public string DeleteDriver(int driverId)
         {
             return Db.Run("delete from tblDrivers where DriverId = @id", "@id", driverId);
@@ -107,6 +114,7 @@ namespace NsCAPDAL
                 run("delete from tblRouteHalts where RouteId = @id or HaltId = any(@halts)", v);
                 // lastval() is the new route's id when routeId is 0.
                 run("insert into tblRouteHalts (RouteId, HaltId, Amount, BusTime) select coalesce(nullif(@id, 0), lastval()), h, a, t from unnest(@halts, @amts, @times) as x(h, a, t)", v);
+                run(RidersToHaltRoute, new object[0]);
             });
         }
 
@@ -137,7 +145,7 @@ namespace NsCAPDAL
 
         public string UpdateHaltRoute(string sql)
         {
-            return Db.Run(sql);
+            return Db.Run(run => { run(sql, new object[0]); run(RidersToHaltRoute, new object[0]); });
         }
     }
 }

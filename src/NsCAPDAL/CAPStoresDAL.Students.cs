@@ -47,11 +47,11 @@ namespace NsCAPDAL
             return Db.Table("select r.RouteId, r.RouteNo from tblRoutes r join tblRouteHalts rh on rh.RouteId = r.RouteId where rh.HaltId = @id order by r.RouteNo", "@id", haltId);
         }
 
-        /// <summary>A class's students; section 0 means every section.</summary>
+        /// <summary>A class's students with no active subscription; section 0 means every section.</summary>
         public DataTable GetStudents(int courseId, int semesterId, int branchId, int p4)
         {
             return Db.Table("select RollNumber as RollNo, StudentName from tblStudents where CourseId = @c and BranchId = @b and SemesterId = @s " +
-                "and (@sec = 0 or SectionId = @sec) order by RollNumber", "@c", courseId, "@b", branchId, "@s", semesterId, "@sec", p4);
+                "and (@sec = 0 or SectionId = @sec) and not exists (select 1 from tblStudentHalts a where a.RollNumber = tblStudents.RollNumber and a.IsActive) order by RollNumber", "@c", courseId, "@b", branchId, "@s", semesterId, "@sec", p4);
         }
 
         /// <summary>The students (T0) and the staff (T1) subscribed at a halt of a route.</summary>
@@ -170,13 +170,15 @@ namespace NsCAPDAL
             return "S";
         }
 
-        /// <summary>Runs the given statement, or the given batch statement by statement, in one transaction.</summary>
+        /// <summary>Runs the given statement, or the given batch statement by statement, then brings the riders
+        /// onto their halt's route, in one transaction.</summary>
         public string UpdateStudentsHalt(string sql)
         {
             Db.Transaction(run =>
             {
                 foreach (string statement in SqlBatch.Split(sql))
                     run(statement, new object[0]);
+                run(RidersToHaltRoute, new object[0]);
             });
             return "S";
         }

@@ -117,10 +117,15 @@ namespace Transport.Tests
             site.Text("Transport_routes", "SaveRoute", 0, b, 0, 0, new int[0], new string[0], new string[0], 0);
             Assert.Contains("title=\"" + a + "\">" + veh + "</option>", site.Get("haltupdation.aspx"));
             Assert.Contains("<option value='" + h1 + "' title='" + RouteId(a) + "'>", site.Text("Transport_haltupdation", "FillHalts", RouteId(a), "F"));
+            string roll = Site.Unique("9");
+            NsCAPDAL.Db.Execute("insert into tblStudentHalts (RollNumber, RouteId, HaltId, SubDate) values (@s, @r, @h, '2026-06-01'); " +
+                "insert into tblEmployeeHalts (EmployeeId, RouteId, HaltId, SubDate) values (-@h, @r, @h, '2026-06-01')", "@s", roll, "@r", RouteId(a), "@h", h1);
 
             Assert.Equal("S", site.Text("Transport_haltupdation", "HaltRouteUpdate", RouteId(b), new[] { h1 }));
             Assert.Equal(h1, Site.Scalar("select HaltId from tblRouteHalts where RouteId = @r", "@r", RouteId(b)));
             Assert.Equal(h2, Site.Scalar("select HaltId from tblRouteHalts where RouteId = @r", "@r", RouteId(a)));
+            Assert.Equal(RouteId(b), Site.Scalar("select RouteId from tblStudentHalts where RollNumber = @s", "@s", roll));
+            Assert.Equal(RouteId(b), Site.Scalar("select RouteId from tblEmployeeHalts where EmployeeId = -@h", "@h", h1));
         }
 
         [Fact]

@@ -100,10 +100,13 @@ namespace Transport.Tests
         [Fact]
         public void Halt_is_assigned_to_the_checked_students_of_a_class()
         {
-            string roll = Student();
+            string roll = Student(), rider = Student();
             int[] r = Route(900);
+            Subscribe(rider, Route(300), 500);
             Contains("value=\"" + r[0] + "\"", site.Get("StudentsHalt.aspx"));
-            Contains("<td>" + roll + "</td>", site.Text("Transport_StudentsHalt", "ShowStudents", 1, 1, 1));
+            string list = site.Text("Transport_StudentsHalt", "ShowStudents", 1, 1, 1);
+            Contains("<td>" + roll + "</td>", list);
+            DoesNotContain("<td>" + rider + "</td>", list);
             Contains("value='" + r[1] + "' title='1100.00'", site.Text("Transport_StudentsHalt", "FillHalts", r[0]));
 
             Equal("S", site.Text("Transport_StudentsHalt", "SaveStudentdsHalt", r[0], r[1], "01/06/2026", new[] { roll }, new[] { "1100" }));
@@ -114,17 +117,18 @@ namespace Transport.Tests
         public void Subscribed_students_are_moved_to_another_halt_and_listed_by_route()
         {
             string roll = Student();
-            int[] r = Route(500, 600);
+            int[] r = Route(500), other = Route(600);
             Subscribe(roll, r, 700);
             Contains("-Select Route-", site.Get("editstudentshalt.aspx"));
             Contains("<td>" + roll + "</td>", site.Text(Edit, "ShowStudents", 1, 1, 1, 1));
-            Contains("value='" + r[2] + "'", site.Text(Edit, "FillHalts", r[0]));
+            Contains("value='" + other[1] + "'", site.Text(Edit, "FillHalts", other[0]));
 
-            Equal("S", site.Text(Edit, "UpdateStudentsHalt", "'" + roll + "'", r[2]));
-            Equal(r[2], Active(roll, "HaltId"));
-            string halt = (string)Site.Scalar("select HaltName from tblHalts where HaltId = @h", "@h", r[2]);
-            Contains("<td>" + roll + "</td><td>Student " + roll + "</td><td>" + halt + "</td>", site.Text(Edit, "GetRouteStudents", r[0]));
-            Contains(r[0] + "|", site.Call(Edit, "GetRoutes").ToString());
+            Equal("S", site.Text(Edit, "UpdateStudentsHalt", "'" + roll + "'", other[1]));
+            Equal(other[1], Active(roll, "HaltId"));
+            Equal(other[0], Active(roll, "RouteId"));
+            string halt = (string)Site.Scalar("select HaltName from tblHalts where HaltId = @h", "@h", other[1]);
+            Contains("<td>" + roll + "</td><td>Student " + roll + "</td><td>" + halt + "</td>", site.Text(Edit, "GetRouteStudents", other[0]));
+            Contains(other[0] + "|", site.Call(Edit, "GetRoutes").ToString());
         }
 
         [Fact]
