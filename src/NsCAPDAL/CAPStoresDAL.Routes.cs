@@ -18,10 +18,9 @@ namespace NsCAPDAL
 
         // Brings the active student and staff subscriptions onto the route that their halt is now on,
         // once a halt has left their route (run after each halt or route move, in its transaction).
-        const string RidersToHaltRoute = "with s as (update tblStudentHalts a set RouteId = rh.RouteId from tblRouteHalts rh where a.IsActive and rh.HaltId = a.HaltId " +
-            "and not exists (select 1 from tblRouteHalts o where o.HaltId = a.HaltId and o.RouteId = a.RouteId)) " +
-            "update tblEmployeeHalts a set RouteId = rh.RouteId from tblRouteHalts rh where a.IsActive and rh.HaltId = a.HaltId " +
+        const string RidersUpdate = " a set RouteId = rh.RouteId from tblRouteHalts rh where a.IsActive and rh.HaltId = a.HaltId " +
             "and not exists (select 1 from tblRouteHalts o where o.HaltId = a.HaltId and o.RouteId = a.RouteId)";
+        const string RidersToHaltRoute = "with s as (update tblStudentHalts" + RidersUpdate + ") update tblEmployeeHalts" + RidersUpdate;
 
         public string DeleteDriver(int driverId)
         {
