@@ -144,7 +144,7 @@ public partial class Transport_ExpenditureReport : System.Web.UI.Page
             {
                 build.Append("<tr>");
                 build.Append("<td colspan='3' class='cellBorder'><b>Total Expenditure</b></td>");
-                build.Append("<td colspan='4' align='left' class='cellBorder'><b>" + String.Format("{0:0,0.00}", totexp) + "</b></td>");
+                build.Append("<td colspan='4' align='left' class='cellBorder'><b>" + String.Format("{0:#,0.00}", totexp) + "</b></td>");
                 build.Append("</tr>");
                 AmountInWords.AmountInWords _amt = new AmountInWords.AmountInWords();
                 build.Append("<tr>");

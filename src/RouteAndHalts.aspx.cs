@@ -53,7 +53,7 @@ public partial class RouteAndHalts : System.Web.UI.Page
                     }
                     else
                     {
-                        str.Append("<td>" + dt.Rows[i][j].ToString() + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dt.Rows[i][j].ToString()) + "</td>");
                     }
                 }
                 str.Append("<td align='center'><span class='spanLink' onclick='EditRoute(this)' style='display:" + ((AllowEdit)?"block":"none") + "'>Edit</span></td>");

@@ -57,8 +57,8 @@ public class Transport_StudentsHalt : System.Web.UI.Page, IRequiresSessionState
             for (int i = 0; i < dtStudents.Rows.Count; i++)
             {
                 sb.Append("<tr align='left'><td><input type='checkbox' checked='checked' onclick=\"OnClickRowCheckBox('tblStudents',0)\"></td>");
-                sb.Append("<td>" + dtStudents.Rows[i]["RollNo"].ToString() + "</td>");
-                sb.Append("<td>" + dtStudents.Rows[i]["StudentName"].ToString() + "</td></tr>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dtStudents.Rows[i]["RollNo"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dtStudents.Rows[i]["StudentName"].ToString()) + "</td></tr>");
             }
             sb.Append("</table>");
             sb.Append("<br/>");
@@ -86,7 +86,7 @@ public class Transport_StudentsHalt : System.Web.UI.Page, IRequiresSessionState
             sb.Append("<select id='ddlHalts' onchange='_setAmount(this)'><option value='0'>-Select Halt-</option>");
             foreach (DataRow dr in dtHalts.Rows)
             {
-                sb.Append("<option value='" + dr["HaltId"].ToString()+ "' title='"+dr["Amount"].ToString()+"'>" +dr["Halt"].ToString()+ "</option>");
+                sb.Append("<option value='" + dr["HaltId"].ToString()+ "' title='"+dr["Amount"].ToString()+"'>" +HttpUtility.HtmlEncode(dr["Halt"].ToString())+ "</option>");
             }
             sb.Append("</select>");
 

@@ -95,7 +95,7 @@ public class Transport_rpttotalvehexpend : System.Web.UI.Page, System.Web.Sessio
                     if ((vehExp.Length > 0)) {
                         double amt;
                         amt = System.Convert.ToDouble(vehExp[0]["Amount"]);
-                        report.Append(("<td class=\'cellBorder\' align=\'right\'>" + (string.Format("{0:0,0.00}", amt) + "</td>")));
+                        report.Append(("<td class=\'cellBorder\' align=\'right\'>" + (string.Format("{0:#,0.00}", amt) + "</td>")));
                         totExp = (totExp + amt);
                         totVehExp[vCount] = (totVehExp[vCount] + amt);
                     }
@@ -104,17 +104,17 @@ public class Transport_rpttotalvehexpend : System.Web.UI.Page, System.Web.Sessio
                     }
                     vCount = (vCount + 1);
                 }
-                report.Append(("<td align=\'right\' class=\'cellBorder\'>" + (string.Format("{0:0,0.00}", totExp) + "</td>")));
+                report.Append(("<td align=\'right\' class=\'cellBorder\'>" + (string.Format("{0:#,0.00}", totExp) + "</td>")));
                 report.Append("</tr>");
             }
             report.Append("<tr><td class=\'cellBorder\'><b>TOTAL</b></td>");
             totExp = 0;
             vCount = 0;
             for (; (vCount < totVehExp.Length); vCount = (vCount + 1)) {
-                report.Append(("<td align=\'right\' class=\'cellBorder\'><b>" + (string.Format("{0:0,0.00}", totVehExp[vCount]) + "</b></td>")));
+                report.Append(("<td align=\'right\' class=\'cellBorder\'><b>" + (string.Format("{0:#,0.00}", totVehExp[vCount]) + "</b></td>")));
                 totExp = (totExp + totVehExp[vCount]);
             }
-            report.Append(("<td align=\'right\' class=\'cellBorder\'><b>" + (string.Format("{0:0,0.00}", totExp) + "</b></td>")));
+            report.Append(("<td align=\'right\' class=\'cellBorder\'><b>" + (string.Format("{0:#,0.00}", totExp) + "</b></td>")));
             report.Append("</tr>");
             if ((totExp > 0)) {
                 AmountInWords.AmountInWords amountInWords;

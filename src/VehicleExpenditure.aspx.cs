@@ -85,7 +85,7 @@ public partial class Trnsport_VehicleExpenditure : System.Web.UI.Page, IRequires
         int userID = 0;
         if (Session["UserId"] != null)
         {
-            userID = Convert.ToInt16(Session["UserId"]);
+            userID = Convert.ToInt32(Session["UserId"]);
         }
         if (userID > 0)
         {
@@ -133,14 +133,14 @@ public partial class Trnsport_VehicleExpenditure : System.Web.UI.Page, IRequires
                     sb.Append("<tr class='reportData1'>");
                     sb.Append("<td  align='center'>" + sno + "</td>");
                     sb.Append("<td  style='display:none;' align='center'>" + dr["SerialNo"].ToString() + "</td>");
-                    sb.Append("<td align='center' nowrap='nowrap'>" + dr["VehicleNo"].ToString() + "</td>");
-                    sb.Append("<td>" + dr["ExpenditureName"].ToString() + "</td>");
-                    sb.Append("<td align='left'>" + dr["BillNumber"].ToString() + "</td>");
+                    sb.Append("<td align='center' nowrap='nowrap'>" + HttpUtility.HtmlEncode(dr["VehicleNo"].ToString()) + "</td>");
+                    sb.Append("<td>" + HttpUtility.HtmlEncode(dr["ExpenditureName"].ToString()) + "</td>");
+                    sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["BillNumber"].ToString()) + "</td>");
                     sb.Append("<td align='center'>" + dr["BillDate"].ToString() + "</td>");
                     sb.Append("<td align='right'>" + dr["BillAmount"].ToString() + "</td>");
-                    sb.Append("<td align='right' title='" + dr["Remarks"].ToString() + "'>" + dr["BilledBy"].ToString() + "</td>");
+                    sb.Append("<td align='right' title='" + HttpUtility.HtmlEncode(dr["Remarks"].ToString()) + "'>" + HttpUtility.HtmlEncode(dr["BilledBy"].ToString()) + "</td>");
                     sb.Append("<td align='right'>" + dr["MiscCharges"].ToString() + "</td>");                   
-                    sb.Append("<td align='center'>" + dr["Qty"].ToString() + " " + dr["Units"].ToString() + "</td>");
+                    sb.Append("<td align='center'>" + dr["Qty"].ToString() + " " + HttpUtility.HtmlEncode(dr["Units"].ToString()) + "</td>");
                     sb.Append("<td align='center'><span class='spanLink' onclick=\"_onEditClick(this)\">Edit</span></td>");
                     sb.Append("</tr>");
                     sno = sno + 1;

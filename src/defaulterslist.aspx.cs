@@ -131,7 +131,7 @@ public partial class defaulterslist : System.Web.UI.Page
                     DataRow[] drStudents = dtStudentList.Select("SemesterId=" + drSem["SemesterId"].ToString());
                     if (drStudents.Length > 0)
                     {
-                        sbReport.Append("<tr><td colspan='10'>"+HttpUtility.HtmlEncode(drSem["SemesterName"].ToString())+"</td></tr>");
+                        sbReport.Append("<tr><td colspan='12'>"+HttpUtility.HtmlEncode(drSem["SemesterName"].ToString())+"</td></tr>");
                         sbReport.Append(AppendDetails(drStudents, ref SlNo));
                     }
                 }            

@@ -131,7 +131,7 @@ public partial class Transport_drivers : System.Web.UI.Page
         doj = doj != string.Empty ? General.DateConversion(doj) : string.Empty;
         validdate = validdate != string.Empty ? General.DateConversion(validdate) : string.Empty;
         objdal = new NsCAPDAL.CAPStoresDAL();
-        return objdal.InsertUpdateDriver(driverid, employeeid, dcode,dname,caddress, mobileno, dob, doj, licenceno, validdate, double.Parse(experience));
+        return objdal.InsertUpdateDriver(driverid, employeeid, dcode,dname,caddress, mobileno, dob, doj, licenceno, validdate, experience.Trim() != string.Empty ? double.Parse(experience) : 0);
     }
     [AjaxMethod]
     public string RemoveDriver(int driverid)

@@ -42,7 +42,7 @@ public class Transport_EmpSubscription : System.Web.UI.Page
             for (int i = 0; i < resultdata.Rows.Count; i++)
             {
                 sb.Append("<option value='" + resultdata.Rows[i]["RouteId"].ToString() + "'>"
-                    + resultdata.Rows[i]["RouteNo"].ToString() + "</option>");
+                    + HttpUtility.HtmlEncode(resultdata.Rows[i]["RouteNo"].ToString()) + "</option>");
             }
         }
         else
@@ -67,7 +67,7 @@ public class Transport_EmpSubscription : System.Web.UI.Page
             for (int i = 0; i < resultdata.Rows.Count; i++)
             {
                 sb.Append("<option value='" + resultdata.Rows[i]["HaltId"].ToString() + "' title='"
-                + resultdata.Rows[i]["Amount"].ToString() + "'>" + resultdata.Rows[i]["Halt"].ToString() + "</option>");
+                + resultdata.Rows[i]["Amount"].ToString() + "'>" + HttpUtility.HtmlEncode(resultdata.Rows[i]["Halt"].ToString()) + "</option>");
             }
         }
         else
@@ -101,8 +101,8 @@ public class Transport_EmpSubscription : System.Web.UI.Page
             {
                 sb.Append("<tr>");
                 sb.Append("<td><input type='checkbox' class='itemStyle' onclick='showDelete()'  value=" + dr["EmployeeId"].ToString() + " /></td>");
-                sb.Append("<td>" + dr["EmployeeCode"].ToString() + "</td>");
-                sb.Append("<td>" + dr["EmployeeName"].ToString() + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["EmployeeCode"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["EmployeeName"].ToString()) + "</td>");
                 sb.Append("<td>" + dr["Amount"].ToString() + "</td>");
                 sb.Append("<td>" + dr["SubDate"].ToString() + "</td>");
                 sb.Append("</tr>");
@@ -180,11 +180,11 @@ public class Transport_EmpSubscription : System.Web.UI.Page
             int refno = 1;
             foreach (DataRow dr in resultdata.Rows)
             {
-                sb.Append("<td><input type='checkbox' value=" + dr["EmployeeId"].ToString() + " /></td>");
-                sb.Append("<td>" + dr["EmployeeCode"].ToString() + "</td>");
-                sb.Append("<td>" + dr["EmployeeName"].ToString() + "</td>");
-                sb.Append("<td " + _show + ">" + dr["DepartmentName"].ToString() + "</td>");
-                sb.Append("<td " + _show2 + ">" + dr["Designation"].ToString() + "</td>");
+                sb.Append("<tr><td><input type='checkbox' value=" + dr["EmployeeId"].ToString() + " /></td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["EmployeeCode"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["EmployeeName"].ToString()) + "</td>");
+                sb.Append("<td " + _show + ">" + HttpUtility.HtmlEncode(dr["DepartmentName"].ToString()) + "</td>");
+                sb.Append("<td " + _show2 + ">" + HttpUtility.HtmlEncode(dr["Designation"].ToString()) + "</td>");
                 sb.Append("</tr>");
                 refno++;
             }

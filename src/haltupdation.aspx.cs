@@ -48,7 +48,7 @@ public partial class Transport_haltupdation : System.Web.UI.Page
             DataTable dt = objStores.GetHaltsByRoute(routeId);
             foreach (DataRow dr in dt.Rows)
             {
-                sb.Append("<option value='" + dr["HaltId"].ToString() + "' title='" + routeId + "'>" + dr["Halt"].ToString() + "</option>");
+                sb.Append("<option value='" + dr["HaltId"].ToString() + "' title='" + routeId + "'>" + HttpUtility.HtmlEncode(dr["Halt"].ToString()) + "</option>");
             }
         }
         sb.Append("</select>");

@@ -33,7 +33,7 @@
             Amount=Amount.replace(",","");
             PremPeriod = document.getElementById("lblPeriod").innerHTML;
             PremPeriod=PremPeriod.trim();
-            PolicyNo=document.getElementById("lblPolicyNo").innerHTML.trim();
+            PolicyNo=document.getElementById("lblPolicyNo").textContent.trim();
             
             if(ReceiptNo == "")
             {

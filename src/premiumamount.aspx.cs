@@ -93,7 +93,7 @@ public partial class Transport_premiumamount : System.Web.UI.Page
         ReceiptDate = General.DateConversion(ReceiptDate);
         string FDate = PremPeriod.Split('-')[0].ToString().Trim();
         FDate = General.DateConversion(FDate);
-        string TDate = PremPeriod.Split('-')[1].ToString().Trim();
+        string TDate = PremPeriod.Contains("-") ? PremPeriod.Split('-')[1].ToString().Trim() : string.Empty;
         TDate = General.DateConversion(TDate.Split('(')[0].Trim());
         return objStores.InsertVehicleInsuranceReceipt(VehicleId, ReceiptNo, ReceiptDate, Amount, FDate, TDate, PolicyNo.Trim(), System.Convert.ToInt32(Session["UserId"].ToString()));
 

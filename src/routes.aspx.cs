@@ -62,11 +62,11 @@ public class Transport_routes : System.Web.UI.Page
         foreach (DataRow dr in resultdata.Rows)
         {
             sb.Append("<tr align='left'>");
-            sb.Append("<td>" + dr["RouteNo"].ToString() + "</td>");
-            sb.Append("<td>" + dr["VehicleNo"].ToString() + "</td>");
-            sb.Append("<td name='" + dr["startpointid"].ToString() + "'>" + dr["StartPoint"].ToString() + "</td>");
-            sb.Append("<td name='" + dr["driverid"].ToString() + "'>" + dr["DriverName"].ToString() + "</td>");
-            sb.Append("<td>" + dr["MobileNo"].ToString() + "</td>");
+            sb.Append("<td>" + HttpUtility.HtmlEncode(dr["RouteNo"].ToString()) + "</td>");
+            sb.Append("<td>" + HttpUtility.HtmlEncode(dr["VehicleNo"].ToString()) + "</td>");
+            sb.Append("<td name='" + dr["startpointid"].ToString() + "'>" + HttpUtility.HtmlEncode(dr["StartPoint"].ToString()) + "</td>");
+            sb.Append("<td name='" + dr["driverid"].ToString() + "'>" + HttpUtility.HtmlEncode(dr["DriverName"].ToString()) + "</td>");
+            sb.Append("<td>" + HttpUtility.HtmlEncode(dr["MobileNo"].ToString()) + "</td>");
             sb.Append("<td align='center'><div class='editimage' onclick='_onEditClick(" + dr["RouteId"].ToString() + ",this)' style='display:"+(AllowEdit?"block":"none")+"'></div></td>");
             sb.Append("<td align='center'><div class='deleteimage' onclick='_onDeleteClick(" + dr["RouteId"].ToString() + ")' style='display:"+(AllowDelete?"block":"none")+"'></div></td>");
             sb.Append("</tr>");
@@ -114,7 +114,7 @@ public class Transport_routes : System.Web.UI.Page
             sb.Append("<tr align='left'>");
             sb.Append("<td>" + refno + "</td>");
             sb.Append("<td><input type='checkbox' name='" + dr["HaltId"].ToString() + "'></td>");
-            sb.Append("<td>" + dr["HaltName"].ToString() + "</td>");
+            sb.Append("<td>" + HttpUtility.HtmlEncode(dr["HaltName"].ToString()) + "</td>");
             sb.Append("<td align='right'>" + string.Format("{0:0.00}",dr["Amount"])+ "</td>");
             sb.Append("<td>" + sbHours.ToString() + "</td>");
             sb.Append("<td>" + sbMins.ToString() + "</td>");

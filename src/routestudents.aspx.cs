@@ -499,6 +499,7 @@ public partial class Transport_routestudents : System.Web.UI.Page
                 sb.Append("</tr>");
 
                 sb.Append("</table>");
+                sb.Append("</td></tr>");
                 sb.Append("<tr><td class='reportHeading1'>EMPLOYEES LIST FOR VEHICLE (" + HtmlText(vehicleNo) + ")</td></tr>");
                 sb.Append("<tr><td>");
 
@@ -531,7 +532,6 @@ public partial class Transport_routestudents : System.Web.UI.Page
                     }
                 }
                 sb.Append("</table>");
-                sb.Append("</td></tr>");
                 sb.Append("</td></tr>");
                 sb.Append("</table>");
                 sb.Append("</div><br/>");

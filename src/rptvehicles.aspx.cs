@@ -43,7 +43,7 @@ public class Transport_rptvehicles : System.Web.UI.Page
                 {
                     sb.Append("<tr>");
                     sb.Append("<td class='cellBorder'>" + rno + "</td>");
-                    sb.Append("<td align='left' class='cellBorder'>" + dr["RegistrationNumber"].ToString() + "</td>");
+                    sb.Append("<td align='left' class='cellBorder'>" + HttpUtility.HtmlEncode(dr["RegistrationNumber"].ToString()) + "</td>");
                     sb.Append("<td align='left' class='cellBorder'>" + dr["VehicleType"].ToString() + "</td>");
                     sb.Append("<td align='left' class='cellBorder'>" + dr["Model"].ToString() + "</td>");
                     sb.Append("<td align='right' class='cellBorder'>" + dr["Capacity"].ToString() + "</td>");

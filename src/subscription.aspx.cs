@@ -43,7 +43,7 @@ public partial class subscription : System.Web.UI.Page
         for (int i = 0; i < dt.Rows.Count; i++)
         {
             sb.Append("<option value='" + dt.Rows[i]["HaltId"].ToString() + '*' + dt.Rows[i]["Amount"].ToString()
-                + "'>" + dt.Rows[i]["Halt"].ToString() + "</option>");
+                + "'>" + HttpUtility.HtmlEncode(dt.Rows[i]["Halt"].ToString()) + "</option>");
         }
         sb.Append("</select>");
         return sb.ToString();
@@ -109,9 +109,9 @@ public partial class subscription : System.Web.UI.Page
                         DataRow drName = dtName.Rows[0];
                         sb.Append("<table width='75%' class='popupTable' cellspacing='0' cellpadding='2'>");
                         sb.Append("<tr><td style='width:40%' align='right'>Name</td><td style='width:1%'>:</td><td align='left'>"
-                            + drName["StudentName"].ToString() + "</td></tr>");
+                            + HttpUtility.HtmlEncode(drName["StudentName"].ToString()) + "</td></tr>");
                         sb.Append("<tr><td align='right'>Branch</td><td>:</td><td align='left'>"
-                            + drName["Branch"].ToString() + "</td></tr>");
+                            + HttpUtility.HtmlEncode(drName["Branch"].ToString()) + "</td></tr>");
                         sb.Append("</table><br/>");
                         DataRow drTrans = dtTrans.Rows[0];
                         Double d = Convert.ToDouble(drTrans["Amount"]);

@@ -39,7 +39,7 @@ public partial class Transport_routesreport : System.Web.UI.Page
             string strDisplayText=String.Empty;
             foreach (DataRow dr in routesDT.Rows)
             {
-                strDisplayText = dr["RouteNo"].ToString().ToUpper().PadRight(10, ' ')+" =>"+dr["StartPoint"].ToString().ToUpper();
+                strDisplayText = HttpUtility.HtmlEncode(dr["RouteNo"].ToString().ToUpper().PadRight(10, ' '))+" =>"+HttpUtility.HtmlEncode(dr["StartPoint"].ToString().ToUpper());
                 sb.Append("<option value='" + dr["RouteId"].ToString() + "'>" + strDisplayText + "</option>");
             }
             sb.Append("</select>");
@@ -71,11 +71,11 @@ public partial class Transport_routesreport : System.Web.UI.Page
                 //Routines Table
                 sb.Append("<tr><td>");
                 sb.Append("<table width='100%' cellspacing='0' cellpadding='2'>");
-                sb.Append("<tr class='reportHeading2WithBackground'><td colspan='2'  align='right'>ROUTE.NO - </td><td colspan='2' align='left'>" + dr["RouteNo"].ToString() + "</td></tr>");
-                sb.Append("<tr><td align='right' style='width:20%' class='reportHeading2'>Starting Point :</td><td align='left' class='reportData1' style='width:30%'>" + dr["StartPoint"].ToString().ToUpper() + "</td>");
-                sb.Append("<td align='right' style='width:20%' class='reportHeading2'>Vehicle.No :</td><td align='left' class='reportData1'>" + dr["VehicleNo"].ToString() + "</td></tr>");
-                sb.Append("<tr><td align='right' class='reportHeading2'>Driver Name :</td><td align='left' class='reportData1'> " + dr["DriverName"].ToString() + "</td>");
-                sb.Append("<td align='right' class='reportHeading2'>Mobile.No :</td><td align='left'>" + dr["MobileNo"].ToString() + "</td></tr>");
+                sb.Append("<tr class='reportHeading2WithBackground'><td colspan='2'  align='right'>ROUTE.NO - </td><td colspan='2' align='left'>" + HttpUtility.HtmlEncode(dr["RouteNo"].ToString()) + "</td></tr>");
+                sb.Append("<tr><td align='right' style='width:20%' class='reportHeading2'>Starting Point :</td><td align='left' class='reportData1' style='width:30%'>" + HttpUtility.HtmlEncode(dr["StartPoint"].ToString().ToUpper()) + "</td>");
+                sb.Append("<td align='right' style='width:20%' class='reportHeading2'>Vehicle.No :</td><td align='left' class='reportData1'>" + HttpUtility.HtmlEncode(dr["VehicleNo"].ToString()) + "</td></tr>");
+                sb.Append("<tr><td align='right' class='reportHeading2'>Driver Name :</td><td align='left' class='reportData1'> " + HttpUtility.HtmlEncode(dr["DriverName"].ToString()) + "</td>");
+                sb.Append("<td align='right' class='reportHeading2'>Mobile.No :</td><td align='left'>" + HttpUtility.HtmlEncode(dr["MobileNo"].ToString()) + "</td></tr>");
                 sb.Append("</table>");
                 sb.Append("</td></tr>");
                 //Halts Table
@@ -84,7 +84,7 @@ public partial class Transport_routesreport : System.Web.UI.Page
                 DataRow[] drHalts = haltsDT.Select("RouteId=" + dr["RouteId"].ToString());
                 foreach (DataRow halt in drHalts)
                 {
-                    sb.Append("<tr><td align='left' class='cellBorder'>"+halt["Halt"].ToString()+"</td><td align='left' class='cellBorder'>"+halt["BusTime"].ToString()+"</td><td align='right' class='cellBorder'>"+string.Format("{0:0.00}",halt["Amount"])+"</td></tr>");
+                    sb.Append("<tr><td align='left' class='cellBorder'>"+HttpUtility.HtmlEncode(halt["Halt"].ToString())+"</td><td align='left' class='cellBorder'>"+HttpUtility.HtmlEncode(halt["BusTime"].ToString())+"</td><td align='right' class='cellBorder'>"+string.Format("{0:0.00}",halt["Amount"])+"</td></tr>");
                 }
                 sb.Append("</table>");
                 sb.Append("</td></tr>");
@@ -112,8 +112,8 @@ public partial class Transport_routesreport : System.Web.UI.Page
             sb.Append("<tr class='gvHeaderStyle'><td style='width:10%' align='left'>Route.No</td><td style='width:40%' align='left'>Halt</td><td style='width:40%' align='left'>Start Point</td></tr>");
             foreach (DataRow dr in halts.Rows)
             {
-                sb.Append("<tr><td align='left'><span title='view details' class='spanLink' onclick='_showHalts(" + dr["RouteId"].ToString() + ")'>" + dr["RouteNo"].ToString() + "</span></td>");
-                sb.Append("<td align='left'>" + dr["Halt"].ToString().ToUpper() + "</td><td align='left'>" + dr["StartPoint"].ToString().ToUpper() + "</td></tr>");
+                sb.Append("<tr><td align='left'><span title='view details' class='spanLink' onclick='_showHalts(" + dr["RouteId"].ToString() + ")'>" + HttpUtility.HtmlEncode(dr["RouteNo"].ToString()) + "</span></td>");
+                sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["Halt"].ToString().ToUpper()) + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr["StartPoint"].ToString().ToUpper()) + "</td></tr>");
             }
             sb.Append("</table>");
         }
@@ -141,7 +141,7 @@ public partial class Transport_routesreport : System.Web.UI.Page
             {
                 sb.Append("<tr>");
                 sb.Append("<td align='center' class='cellBorder'>"+sno+"</td>");
-                sb.Append("<td class='cellBorder' align='left'>" + dr["Halt"].ToString() + "</td>");
+                sb.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(dr["Halt"].ToString()) + "</td>");
                 sb.Append("<td class='cellBorder' align='right'>" + string.Format("{0:0.00}",dr["Amount"]) + "</td>");
                 sb.Append("</tr>");
                 sno++;

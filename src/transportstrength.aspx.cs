@@ -70,7 +70,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                     DataTable dtblFilterHalts = dviewFilterHalts.ToTable(true, "Halt");
                     foreach (DataRow drowHalt in dtblFilterHalts.Rows)
                     {
-                        sbHeaderHalts.Append("<td colspan='2' class='cellBorder'>" + drowHalt["Halt"].ToString() + "</td>");
+                        sbHeaderHalts.Append("<td colspan='2' class='cellBorder'>" + HttpUtility.HtmlEncode(drowHalt["Halt"].ToString()) + "</td>");
                         sbHeaderGender.Append("<td class='cellBorder'>Boys</td><td class='cellBorder'>Girls</td>");
                         DataRow[] drowsHalts = dtblHalts.Select("Halt='" + drowHalt["Halt"].ToString().Replace("'", "''") + "'");
                         sRouteIds = "";
@@ -101,7 +101,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                 foreach (DataRow drowStartPoint in dtblStartPoints.Rows)
                 {
                     sbReport.Append("<td align='center' class='cellBorder' colspan='"
-                        + (iHaltsInStartPoint[i] * 2) + "'>" + drowStartPoint["StartPoint"].ToString().Trim()
+                        + (iHaltsInStartPoint[i] * 2) + "'>" + HttpUtility.HtmlEncode(drowStartPoint["StartPoint"].ToString().Trim())
                         + "</td>");
                     i++;
                 }
@@ -133,13 +133,13 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                             int[] iGirlsTotalColWise = new int[iHaltCount];
                             int iBoysTotalInfo = 0; ;
                             int iGirlsTotalInfo = 0;
-                            sbReport.Append("<tr align='left'><td class='cellBorder' colspan='" + iColspan + "'><b>" + drowYear["YearName"].ToString()
-                                + ", " + drowCourse["CourseName"].ToString() + "</b></td></tr>");
+                            sbReport.Append("<tr align='left'><td class='cellBorder' colspan='" + iColspan + "'><b>" + HttpUtility.HtmlEncode(drowYear["YearName"].ToString())
+                                + ", " + HttpUtility.HtmlEncode(drowCourse["CourseName"].ToString()) + "</b></td></tr>");
                             foreach (DataRow drowBranch in drowsBranchOfCourse)
                             {
                                 iBoysTotal = 0;
                                 iGirlsTotal = 0;
-                                sbReport.Append("<tr><td class='cellBorder'><b>" + drowBranch["Branch"].ToString() + "</b></td>");
+                                sbReport.Append("<tr><td class='cellBorder'><b>" + HttpUtility.HtmlEncode(drowBranch["Branch"].ToString()) + "</b></td>");
                                 j = 0;
                                 foreach (DataRow drowTotalHaltCreteria in dtblTotal.Rows)
                                 {
@@ -180,8 +180,8 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                         }
                         else
                         {
-                            sbReport.Append("<tr align='left' class='reportHeading2WithBackground'><td>" + drowYear["YearName"].ToString()
-                                + ", " + drowCourse["CourseName"].ToString() + "</td>");
+                            sbReport.Append("<tr align='left' class='reportHeading2WithBackground'><td>" + HttpUtility.HtmlEncode(drowYear["YearName"].ToString())
+                                + ", " + HttpUtility.HtmlEncode(drowCourse["CourseName"].ToString()) + "</td>");
                             foreach (DataRow drowTotalHaltCreteria in dtblTotal.Rows)
                             {
                                 drowStrengOfBranch = dtblStrength.Select(drowTotalHaltCreteria["HaltCreteria"].ToString() + " And Gender='M'"+ " And SemesterId=" + drowYear["SemesterId"].ToString());
@@ -267,17 +267,17 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                     int iColumnCount = drowsHalts.Length * 2;
                     if (iColumnCount > 0)
                     {
-                        sbReport.Append("<td class='cellBorder' colspan='" + iColumnCount.ToString() + "'>" + drowRoute["RouteNo"].ToString() + "</td>");
+                        sbReport.Append("<td class='cellBorder' colspan='" + iColumnCount.ToString() + "'>" + HttpUtility.HtmlEncode(drowRoute["RouteNo"].ToString()) + "</td>");
                         iColCount += iColumnCount;
                         foreach (DataRow drowHalt in drowsHalts)
                         {
-                            sbRoutes.Append("<td colspan='2' class='cellBorder'>" + drowHalt["Halt"].ToString() + "</td>");
+                            sbRoutes.Append("<td colspan='2' class='cellBorder'>" + HttpUtility.HtmlEncode(drowHalt["Halt"].ToString()) + "</td>");
                             sbHalts.Append("<td class='cellBorder'>Boys</td><td class='cellBorder'>Girls</td>");
                         }
                     }
                     else
                     {
-                        sbReport.Append("<td colspan='2' class='cellBorder'>" + drowRoute["RouteNo"].ToString() + "</td>");
+                        sbReport.Append("<td colspan='2' class='cellBorder'>" + HttpUtility.HtmlEncode(drowRoute["RouteNo"].ToString()) + "</td>");
                         sbRoutes.Append("<td colspan='2' class='cellBorder'>No Halts</td>");
                         sbHalts.Append("<td colspan='2' class='cellBorder'>&nbsp;</td>");
                         iColCount += 2;
@@ -317,7 +317,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                             DataRow[] drowsYear = dtblYears.Select("CourseId=" + drowCourse["CourseId"].ToString());
                             foreach (DataRow drowYear in drowsYear)
                             {
-                                string sCourseYear = drowCourse["CourseName"].ToString() + ", " + drowYear["YearName"].ToString();
+                                string sCourseYear = HttpUtility.HtmlEncode(drowCourse["CourseName"].ToString() + ", " + drowYear["YearName"].ToString());
                                 DataRow[] drowBranches = dtblBranches.Select("CourseId=" + drowCourse["CourseId"].ToString());
                                 if (drowBranches.Length > 0)
                                 {
@@ -326,7 +326,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                     foreach (DataRow drowBranch in drowBranches)
                                     {
                                         sbReport.Append("<tr>");
-                                        sbReport.Append("<td class='cellBorder'>" + drowBranch["Branch"].ToString() + "</td>");
+                                        sbReport.Append("<td class='cellBorder'>" + HttpUtility.HtmlEncode(drowBranch["Branch"].ToString()) + "</td>");
                                         int iBoysTotal = 0;
                                         int iGirlsTotal = 0;
                                         foreach (DataRow drowRoute in dtblRoutes.Rows)
@@ -459,11 +459,11 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                 {
                                     iRowTotalgrand = dtblHalt2WiseInfo.Compute("Sum(Boys)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
                                     sbReport.Append("<td class='cellBorder'>" + iRowTotalgrand.ToString() + "</td>");
-                                    if (iRowTotalgrand != null)
+                                    if (iRowTotalgrand != DBNull.Value)
                                         iTBoys += Convert.ToInt16(iRowTotalgrand);
                                     iRowTotalgrand = dtblHalt2WiseInfo.Compute("Sum(Girls)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
                                     sbReport.Append("<td class='cellBorder'>" + iRowTotalgrand.ToString() + "</td>");
-                                    if (iRowTotalgrand != null)
+                                    if (iRowTotalgrand != DBNull.Value)
                                         iTGirls += Convert.ToInt16(iRowTotalgrand);
                                 }
                             }

@@ -52,7 +52,7 @@ public partial class Transport_halts : System.Web.UI.Page
             else
             { isalternet = true; }
             sb.Append("<tr name='" + dr["HaltId"].ToString() + "' " + trclass + "><td>" + slNo + "</td>");
-            sb.Append("<td align='left'>" + dr["HaltName"].ToString() + "</td>");
+            sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["HaltName"].ToString()) + "</td>");
             sb.Append("<td align='right'>" + String.Format("{0:0.00}", dr["Amount"]) + "</td>");
             sb.Append("<td>");
             if (allowEdit)

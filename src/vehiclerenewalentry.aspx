@@ -63,6 +63,7 @@
         if (!confirm("Delete this renewal?")) return;
         var ret = Ajax.Mtd.RemoveRenewal(ids[0], ids[1], row.attr("name"), cells.eq(1).text(), cells.eq(2).text(), cells.eq(3).text());
         if (ret.error == null && ret.value == "S") showRenewalDetails();
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to delete: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

@@ -147,7 +147,7 @@ public class Transport_vehiclerenewalentry : System.Web.UI.Page
         int userid = 0;
         if (Session["UserId"] != null)
         {
-            userid = Convert.ToInt16(Session["UserId"]);
+            userid = Convert.ToInt32(Session["UserId"]);
         }
         if (userid > 0)
         {
@@ -167,6 +167,10 @@ public class Transport_vehiclerenewalentry : System.Web.UI.Page
     public string RemoveRenewal(int vehicleid, int headid, int serialno, string renewdate, string duedate, string paidamount)
     {
 
+        if (Session["UserId"] == null)
+        {
+            return "SE";
+        }
         objdal = new CAPStoresDAL();
         if (duedate != string.Empty)
         {

@@ -76,7 +76,7 @@ namespace NsCAPDAL
                 "select @id, @no, cast(@date as date), @amt, cast(@from as date), cast(@to as date), @policy, @user where not exists (select 1 from tblVehicleInsuranceReceipts " +
                 "where VehicleId = @id and PolicyNo = @policy and FromDate = cast(@from as date))",
                 "@id", vehId, "@no", receiptNo, "@date", DateOrNull(receiptDate), "@amt", amount,
-                "@from", fromDate, "@to", toDate, "@policy", policyNo, "@user", userId);
+                "@from", DateOrNull(fromDate), "@to", DateOrNull(toDate), "@policy", policyNo, "@user", userId);
             return added == 0 ? "SA" : "S";
         }
     }

@@ -75,6 +75,12 @@ namespace Transport.Tests
 
             Assert.Equal("S", site.Text(Bills, "DeleteVehExpenditure", sl));
             Assert.Equal(0L, Site.Scalar("select count(*) from tblVehicleExpenditure where VehicleId = @v", "@v", veh));
+
+            // Bill number, billed by and remarks are shown as the text that was typed.
+            Assert.Equal("S", site.Text(Bills, "saveVehExpenditure", 0, veh, exp, "B<2>", "07/01/2026", 10, "<u>Raju</u> & Sons", 0, 0, "Litres", "Cash", "it's <i>ok</i>", head));
+            list = site.Text(Bills, "getExpenditureDetails", veh, "07/01/2026");
+            Assert.Contains("<td align='left'>B&lt;2&gt;</td>", list);
+            Assert.Contains("title='it&#39;s &lt;i&gt;ok&lt;/i&gt;'>&lt;u&gt;Raju&lt;/u&gt; &amp; Sons</td>", list);
         }
 
         [Fact]

@@ -77,6 +77,12 @@ namespace Transport.Tests
             Assert.Equal(1, r["userid"]);
             Assert.Contains("<td align='left'>PR-" + vehId + "</td><td align='left'>" + D(DateTime.Today) + "</td><td align='right'>1500.00</td>",
                 site.Text("Transport_premiumamount", "GetDetails", vehId));
+
+            // A policy without a start date has no period to show; its receipt is saved without one.
+            int bare = Site.AddVehicle(Site.Unique("INS 06 "));
+            Site.Scalar("insert into tblVehicleInsurance (VehicleId, PolicyNo, PremiumAmount) values (@id, @no, 900)", "@id", bare, "@no", "PN-" + bare);
+            Assert.Contains("<span id='lblPeriod'> </span>", site.Text("Transport_premiumamount", "GetDetails", bare));
+            Assert.Equal("S", site.Text("Transport_premiumamount", "SaveReceipt", bare, "PRN-" + bare, D(DateTime.Today), 900, "", "PN-" + bare));
         }
 
         [Fact]

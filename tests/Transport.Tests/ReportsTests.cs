@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -63,13 +64,15 @@ namespace Transport.Tests
         [Fact]
         public void Strength_counts_boys_and_girls_of_each_class_at_each_halt()
         {
-            int sem, c = Course(out sem), b = Branch(c, Site.Unique("B")), h1 = Halt(), h2 = Halt();
+            int sem, c = Course(out sem), b = Branch(c, Site.Unique("B <i>")), h1 = Halt(), h2 = Halt();
+            Site.Scalar("update tblHalts set HaltName = HaltName || ' <b>&</b>' where HaltId = @h", "@h", h1);
             int r = Route(Site.AddVehicle(Site.Unique("V")), h1, h2);
             Student(c, b, sem, "M", r, h1, 100, 0); Student(c, b, sem, "M", r, h1, 100, 0); Student(c, b, sem, "F", r, h2, 100, 0);
             Student(c, b, sem, "F", r, h2, 100, 0, false);
             string html = site.Get("transportstrength.aspx");
             Assert.Contains("<td class='cellBorder' colspan='4'>" + Sql1("select RouteNo from tblRoutes where RouteId=@i", r) + "</td>", html);
-            Assert.EndsWith("<td class='cellBorder'>2</td><td class='cellBorder'>1</td><td class='cellBorder'>3</td>", Row(html, ">" + Sql1("select Branch from tblBranches where BranchId=@i", b) + "</td>"));
+            Assert.Contains("<td colspan='2' class='cellBorder'>" + WebUtility.HtmlEncode(Sql1("select HaltName from tblHalts where HaltId=@i", h1)) + "</td>", html);
+            Assert.EndsWith("<td class='cellBorder'>2</td><td class='cellBorder'>1</td><td class='cellBorder'>3</td>", Row(html, ">" + WebUtility.HtmlEncode(Sql1("select Branch from tblBranches where BranchId=@i", b)) + "</td>"));
         }
 
         [Fact]

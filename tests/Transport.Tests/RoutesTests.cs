@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -144,6 +145,33 @@ namespace Transport.Tests
         }
 
         [Fact]
+        public void Route_screens_show_stored_route_halt_and_driver_names_as_text()
+        {
+            string halt = Site.Unique("Gate <b>2</b> & "), no = Site.Unique("R<i>9</i>"), veh = Site.Unique("AP <u>7</u> "), driver = Site.Unique("Ravi <s>K</s> ");
+            int h = AddHalt(halt), r;
+            site.Text("Transport_routes", "SaveRoute", 0, no, Site.AddVehicle(veh), h, new[] { h }, new[] { "5" }, new[] { "" }, AddDriver(driver));
+            r = RouteId(no);
+            string eHalt = WebUtility.HtmlEncode(halt), eNo = WebUtility.HtmlEncode(no);
+            Assert.Contains("<td>" + eNo + "</td><td>" + WebUtility.HtmlEncode(veh) + "</td><td name='" + h + "'>" + eHalt + "</td><td name='", site.Text("Transport_routes", "ShowAllRoutes", true, true, true));
+            Assert.Contains("'>" + WebUtility.HtmlEncode(driver) + "</td>", site.Text("Transport_routes", "ShowAllRoutes", true, true, true));
+            Assert.Contains("<td>" + eHalt + "</td>", site.Text("Transport_routes", "ShowHalts"));
+            Assert.Contains("<td align='left'>" + eHalt + "</td>", site.Text("Transport_halts", "ShowHaltNames", true, true, true));
+            Assert.Contains("<td>" + eNo + "</td><td>" + WebUtility.HtmlEncode(veh) + "</td><td>" + eHalt + "</td>", site.Text("RouteAndHalts", "GetAllRoutes", true, true));
+            Assert.Contains(">" + WebUtility.HtmlEncode(no.ToUpper()) + " =>" + WebUtility.HtmlEncode(halt.ToUpper()) + "</option>", site.Text("Transport_routesreport", "FillRoutes"));
+            string report = site.Text("Transport_routesreport", "ShowHalts", r, true);
+            Assert.Contains("align='left'>" + eNo + "</td>", report);
+            Assert.Contains("<td align='left' class='cellBorder'>" + eHalt + "</td>", report);
+            Assert.Contains(">" + eNo + "</span></td><td align='left'>" + WebUtility.HtmlEncode(halt.ToUpper()), site.Text("Transport_routesreport", "HaltSearch", halt.Substring(halt.Length - 6)));
+            Assert.Contains("<td class='cellBorder' align='left'>" + eHalt + "</td>", site.Text("Transport_routesreport", "ShowOnlyHalts"));
+            Assert.Contains("'>" + eHalt + "</option>", site.Text("Transport_haltupdation", "FillHalts", r, "F"));
+            Assert.Contains("'>" + eHalt + "</option>", site.Text("Transport_StudentsHalt", "FillHalts", r));
+            Assert.Contains("'>" + eHalt + "</option>", site.Text("subscription", "getHalts", r));
+            Assert.Contains("'>" + eHalt + "</option>", site.Text("Transport_EmpSubscription", "getHalts", r));
+            Assert.Contains("'>" + eNo + "</option>", site.Text("Transport_EmpSubscription", "getRoutes"));
+            Assert.Contains("<td align='left' class='cellBorder'>" + WebUtility.HtmlEncode(veh) + "</td>", site.Text("Transport_rptvehicles", "VehiclesListReport"));
+        }
+
+        [Fact]
         public void Drivers_screen_picks_staff_saves_lists_and_removes_a_driver()
         {
             Assert.Contains(">Transport</option>", site.Get("drivers.aspx"));
@@ -154,6 +182,8 @@ namespace Transport.Tests
             Assert.Contains("<td align='left'>" + name + "</td><td align='left'>9800000002</td><td align='center'>22/03/1985</td><td align='center'></td><td align='left'>DL-1</td>",
                 site.Text("Transport_drivers", "ShowDriversList", true, true, true));
             Assert.Equal("S", site.Text("Transport_drivers", "RemoveDriver", row["driverid"]));
+            // A space typed into the experience field is taken as no experience.
+            Assert.Equal("S", site.Text("Transport_drivers", "SaveDriverDetails", 0, 0, "", name, "", "", "", "", "", "", " "));
             Assert.Equal(0L, Site.Scalar("select count(*) from tblDrivers where DriverId = @d", "@d", row["driverid"]));
         }
 

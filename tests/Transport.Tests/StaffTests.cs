@@ -50,9 +50,10 @@ namespace Transport.Tests
             Subscribe((int)b[0], other, "2026-07-01");
             Subscribe((int)c[0], rh, "2026-07-01");
             Site.Scalar("update tblEmployeeHalts set IsActive = false where EmployeeId = @e", "@e", c[0]);
+            Site.Scalar("update tblEmployees set EmployeeName = EmployeeName || ' <i>Jr</i>' where EmployeeId = @e", "@e", a[0]);
 
             string html = site.Text(Page, "getHaltSubscriptions", rh[0], rh[1]);
-            Assert.Contains("<td>" + a[1] + "</td><td>Emp " + a[1] + "</td><td>450.00</td><td>01/07/2026</td>", html);
+            Assert.Contains("<td>" + a[1] + "</td><td>Emp " + a[1] + " &lt;i&gt;Jr&lt;/i&gt;</td><td>450.00</td><td>01/07/2026</td>", html);
             Assert.DoesNotContain((string)b[1], html);
             Assert.DoesNotContain((string)c[1], html);
             Assert.Contains("No subscriptions found", site.Text(Page, "getHaltSubscriptions", 0, 0));

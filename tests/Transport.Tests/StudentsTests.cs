@@ -101,11 +101,12 @@ namespace Transport.Tests
         public void Halt_is_assigned_to_the_checked_students_of_a_class()
         {
             string roll = Student(), rider = Student();
+            Exec("update tblStudents set StudentName = 'Ann <i>' || RollNumber || '</i>' where RollNumber = @r", "@r", roll);
             int[] r = Route(900);
             Subscribe(rider, Route(300), 500);
             Contains("value=\"" + r[0] + "\"", site.Get("StudentsHalt.aspx"));
             string list = site.Text("Transport_StudentsHalt", "ShowStudents", 1, 1, 1);
-            Contains("<td>" + roll + "</td>", list);
+            Contains("<td>" + roll + "</td><td>Ann &lt;i&gt;" + roll + "&lt;/i&gt;</td>", list);
             DoesNotContain("<td>" + rider + "</td>", list);
             Contains("value='" + r[1] + "' title='1100.00'", site.Text("Transport_StudentsHalt", "FillHalts", r[0]));
 

@@ -108,6 +108,8 @@ namespace Transport.Tests
             Assert.Contains("<tr name='" + latest + "'><td>1</td><td>10/03/2027</td><td>31/03/2027</td><td align='right'>700.50</td><td><span", list);
             Assert.Contains("<td>2</td><td>01/04/2026</td><td></td><td align='right'>1200.00</td><td></td>", list);
 
+            // Removing, like saving, asks for a signed-in user.
+            Assert.Equal("SE", new Site(0).Text(page, "RemoveRenewal", veh, head, latest, "10/03/2027", "31/03/2027", "700.50"));
             Assert.Equal("S", site.Text(page, "RemoveRenewal", veh, head, latest, "10/03/2027", "31/03/2027", "700.50"));
             Assert.Contains("Next Renewal Date:&nbsp;31/03/2027", site.Text(page, "FillVehicleRenewalDetails", veh, head, true));
         }
