@@ -152,8 +152,9 @@ namespace Transport.Tests
             site.Text("Transport_routes", "SaveRoute", 0, no, Site.AddVehicle(veh), h, new[] { h }, new[] { "5" }, new[] { "" }, AddDriver(driver));
             r = RouteId(no);
             string eHalt = WebUtility.HtmlEncode(halt), eNo = WebUtility.HtmlEncode(no);
-            Assert.Contains("<td>" + eNo + "</td><td>" + WebUtility.HtmlEncode(veh) + "</td><td name='" + h + "'>" + eHalt + "</td><td name='", site.Text("Transport_routes", "ShowAllRoutes", true, true, true));
-            Assert.Contains("'>" + WebUtility.HtmlEncode(driver) + "</td>", site.Text("Transport_routes", "ShowAllRoutes", true, true, true));
+            string routes = site.Text("Transport_routes", "ShowAllRoutes", true, true, true);
+            Assert.Contains("<td>" + eNo + "</td><td>" + WebUtility.HtmlEncode(veh) + "</td><td name='" + h + "'>" + eHalt + "</td><td name='", routes);
+            Assert.Contains("'>" + WebUtility.HtmlEncode(driver) + "</td>", routes);
             Assert.Contains("<td>" + eHalt + "</td>", site.Text("Transport_routes", "ShowHalts"));
             Assert.Contains("<td align='left'>" + eHalt + "</td>", site.Text("Transport_halts", "ShowHaltNames", true, true, true));
             Assert.Contains("<td>" + eNo + "</td><td>" + WebUtility.HtmlEncode(veh) + "</td><td>" + eHalt + "</td>", site.Text("RouteAndHalts", "GetAllRoutes", true, true));
