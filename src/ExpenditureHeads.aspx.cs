@@ -21,6 +21,7 @@ public partial class Trnsport_ExpenditureHeads : System.Web.UI.Page
     [Ajax.AjaxMethod()]
     public string insUpdExpenditure(string mode, int expId, string expediture, int moduleId)
     {
+        if (Session["UserId"] == null) return "SE";
         string strres = dal.InsertUpdateExpenditureHead(char.Parse(mode), expId, expediture, moduleId);
         return strres;
     }
@@ -59,6 +60,7 @@ public partial class Trnsport_ExpenditureHeads : System.Web.UI.Page
     [Ajax.AjaxMethod()]
     public string DelExpenditure(int expid)
     {
+        if (Session["UserId"] == null) return "SE";
         string strres = dal.DeleteExpenditureHead(expid);
         return strres;
     }

@@ -34,6 +34,7 @@
             $("#divNew input[type=text]").val("");
             OnVehChange();
         }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else
             alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }

@@ -59,6 +59,7 @@ public class Transport_InsuranceReceipt : System.Web.UI.Page
     [AjaxMethod()]
     public string saveReceipt(int vehId, string receiptNo, string receiptDate, int Amount)
     {
+        if (Session["UserId"] == null) return "SE";
         // The receipt date is converted with General.DateConversion before storing; the amount is
         // whole units only.
         return storeDal.InsertVehicleInsuranceReceipt(vehId, receiptNo, General.DateConversion(receiptDate), Amount);

@@ -47,6 +47,7 @@
         if (!confirm("Delete this route?")) return;
         var ret = Ajax.Mtd.delRoute($($(span).closest("tr")[0].cells[0]).text());
         if (ret.error == null && ret.value == "S") OnGetAllRoutes();
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to delete: " + (ret.error ? ret.error.Message : ret.value));
     }
     function SaveRoute()
@@ -57,6 +58,7 @@
         var ret = Ajax.Mtd.InstUpdtRoute(_routeId, routeNo, $("#<%=ddlVehicle.ClientID %>").val(), $.trim($("#txtStartPoint").val()),
             list("halt"), list("amount"), list("time"), $.trim($("#txtDriver").val()), $.trim($("#txtMobile").val()), list("haltid"));
         if (ret.error == null && ret.value == "S") { $("#divForm").hide(); OnGetAllRoutes(); }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

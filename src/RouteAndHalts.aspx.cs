@@ -69,6 +69,7 @@ public partial class RouteAndHalts : System.Web.UI.Page
     [AjaxMethod]
     public string InstUpdtRoute(int routeId, string strRtNo, int vehId, string startPoint, string haltNames, string Amounts, string Times, string DriverName, string MobileNo, string haltIds)
     {
+        if (Session["UserId"] == null) return "SE";
         string result = "";
         DriverName = General.ToProperCase(DriverName);
         result = dal.InsertUpdateRoutesAndHalts(routeId, strRtNo, vehId, startPoint, haltNames, Amounts, Times, DriverName, MobileNo, haltIds);
@@ -100,6 +101,7 @@ public partial class RouteAndHalts : System.Web.UI.Page
     [AjaxMethod]
     public string delRoute(int routeId)
     {
+        if (Session["UserId"] == null) return "SE";
         string result = "";
         result = dal.DeleteRoute(routeId);
         return result;

@@ -46,6 +46,7 @@
             alert("Saved");
             VehChange();
         }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

@@ -67,6 +67,7 @@ public partial class Transport_VehicleFitness : System.Web.UI.Page
     [AjaxMethod]
     public string savVehcleFitness(int serNo, int vehId, string FCNo, string fromDt, string toDt, int Amount)
     {
+        if (Session["UserId"] == null) return "SE";
         storeDal = new CAPStoresDAL();
         return storeDal.InsertUpdateVehicleFitness(serNo, vehId, FCNo, General.DateConversion(fromDt), General.DateConversion(toDt), Amount);
     }

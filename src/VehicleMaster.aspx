@@ -44,6 +44,7 @@
         if (!confirm("Delete this vehicle?")) return;
         var ret = Ajax.Mtd.DelVehicle(vehId);
         if (ret.error == null && ret.value == "") getAllVehicles();
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to delete: " + (ret.error ? ret.error.Message : ret.value));
     }
     function _uploadFile()
@@ -72,6 +73,7 @@
             $("#divForm").hide();
             getAllVehicles();
         }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

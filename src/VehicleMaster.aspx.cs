@@ -39,6 +39,7 @@ public partial class VehicleMaster : System.Web.UI.Page
     [AjaxMethod]
     public string SaveVehicle(int vehid, string vehNo, string vehType, int vehCost, string vehModel, string engNo, string chasNo, string mak, int vehCap, string DOP, string purchFrm, string BillNo, string DCNO, string filename)
     {
+        if (Session["UserId"] == null) return "SE";
         try
         {
             string res = "";
@@ -94,6 +95,7 @@ public partial class VehicleMaster : System.Web.UI.Page
     [AjaxMethod]
     public string DelVehicle(int vehid)
     {
+        if (Session["UserId"] == null) return "SE";
         try
         {
             string res = "";

@@ -34,6 +34,7 @@
         if (!confirm("Delete this driver?")) return;
         var ret = Ajax.Mtd.RemoveDriver($(div).closest("tr").attr("name"));
         if (ret.error == null && ret.value == "S") showDrivers();
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to delete: " + (ret.error ? ret.error.Message : ret.value));
     }
     function fillStaff(ddl)
@@ -56,6 +57,7 @@
         var ret = Ajax.Mtd.SaveDriverDetails(_driverId, _employeeId, $("#txtCode").val(), name, $("#txtAddress").val(), $("#txtMobile").val(),
             $("#txtDOB").val(), $("#txtDOJ").val(), $("#txtLicence").val(), $("#txtValid").val(), $("#txtExperience").val() || "0");
         if (ret.error == null && ret.value == "S") { $("#divForm").hide(); showDrivers(); }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

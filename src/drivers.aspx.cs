@@ -127,6 +127,7 @@ public partial class Transport_drivers : System.Web.UI.Page
     [AjaxMethod]
     public string SaveDriverDetails(int driverid, int employeeid, string dcode, string dname,string caddress,string mobileno,string dob,string doj, string licenceno, string validdate,string experience)
     {
+        if (Session["UserId"] == null) return "SE";
         dob = dob != string.Empty ? General.DateConversion(dob) : string.Empty;
         doj = doj != string.Empty ? General.DateConversion(doj) : string.Empty;
         validdate = validdate != string.Empty ? General.DateConversion(validdate) : string.Empty;
@@ -136,6 +137,7 @@ public partial class Transport_drivers : System.Web.UI.Page
     [AjaxMethod]
     public string RemoveDriver(int driverid)
     {
+        if (Session["UserId"] == null) return "SE";
         objdal = new NsCAPDAL.CAPStoresDAL();
         return objdal.DeleteDriver(driverid);
     }

@@ -61,6 +61,7 @@
         if (!confirm("Unsubscribe the selected employees?")) return;
         var ret = Ajax.Mtd.deleteEmployeeSubscriptions(ids.join(","), "" + _routeId(), "" + _haltId(), remarks);
         if (ret.error == null && ret.value == "S") { alert("Unsubscribed"); getHaltSubscriptions(); }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to unsubscribe: " + (ret.error ? ret.error.Message : ret.value));
     }
     function _pick()
@@ -101,6 +102,7 @@
             $("#divEmpPopup").hide();
             getHaltSubscriptions();
         }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

@@ -200,6 +200,7 @@ public class Transport_EmpSubscription : System.Web.UI.Page
     [Ajax.AjaxMethod]
     public string saveEmployeeSubscriptions(int RouteId, int HaltId, string[] EmpIds, double Amount, string SubDate)
     {
+        if (Session["UserId"] == null) return "SE";
         CAPEmpDAL objDAL = new CAPEmpDAL();
 
         DataTable dtEmpIds = new DataTable();
@@ -231,6 +232,7 @@ public class Transport_EmpSubscription : System.Web.UI.Page
     [Ajax.AjaxMethod]
     public string deleteEmployeeSubscriptions(string EmpIds, string Route, string Halt, string Remarks)
     {
+        if (Session["UserId"] == null) return "SE";
         CAPEmpDAL objDAL = new CAPEmpDAL();
 
         return objDAL.UnsubscribeEmployees(EmpIds, Route, Halt, Remarks);

@@ -27,6 +27,7 @@
         if (!confirm("Delete this halt?")) return;
         var ret = Ajax.Mtd.DeleteHalt(haltId);
         if (ret.error == null && ret.value == "S") _onBodyLoad();
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to delete: " + (ret.error ? ret.error.Message : ret.value));
     }
     function _onSaveClick()
@@ -35,6 +36,7 @@
         if (name == "") { alert("Enter halt name"); return; }
         var ret = Ajax.Mtd.SaveHaltName(_haltId, name, $("#txtAmount").val() || 0);
         if (ret.error == null && ret.value == "S") { $("#divForm").hide(); _onBodyLoad(); }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

@@ -38,6 +38,7 @@
         if (!confirm("Delete this trip?")) return;
         var ret = Ajax.Mtd.DeleteLogBook(serialNo);
         if (ret.error == null && ret.value == "S") _showDayReadings();
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to delete: " + (ret.error ? ret.error.Message : ret.value));
     }
     function _onSaveClick()
@@ -52,6 +53,7 @@
             alert("Saved");
             _showDayReadings();
         }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
     }
     </script>

@@ -64,11 +64,13 @@ public partial class logbook : System.Web.UI.Page, System.Web.SessionState.IRequ
     }
     [Ajax.AjaxMethod()]
     public string SaveLogBook(int serNo, int VehId, string TravelDate, int startReading, int endReading, string startPlace, string destPlace) {
+        if (Session["UserId"] == null) return "SE";
         this.dal = new NsCAPDAL.CAPStoresDAL();
         return this.dal.InsertUpdateLogBook(serNo, VehId, General.DateConversion(TravelDate), startReading, endReading, startPlace, destPlace);
     }
     [Ajax.AjaxMethod()]
     public string DeleteLogBook(int serialNo) {
+        if (Session["UserId"] == null) return "SE";
         this.dal = new NsCAPDAL.CAPStoresDAL();
         return this.dal.DeleteLogBook(serialNo);
     }

@@ -107,6 +107,7 @@ function _onSaveClick()
     });
     var ret = Ajax.Mtd.SaveRoute(_routeid, routeNo, _ddlvehicle.val(), $("#ddlStartPoint").val(), ids, amounts, times, $("#<%=ddldriver.ClientID %>").val());
     if (ret.error == null && ret.value == "S") { alert("Saved"); $("#divRouteDetails").hide(); oRoute.FillRoutesList(); }
+    else if (ret.value == "SE") alert("Session expired. Please sign in again.");
     else alert("Unable to save: " + (ret.error ? ret.error.Message : ret.value));
 }
 function _onDeleteClick(routeId)
@@ -114,6 +115,7 @@ function _onDeleteClick(routeId)
     if (!confirm("Delete this route?")) return;
     var ret = Ajax.Mtd.DeleteRoute(routeId);
     if (ret.error == null && ret.value == "S") oRoute.FillRoutesList();
+    else if (ret.value == "SE") alert("Session expired. Please sign in again.");
     else alert("Unable to delete: " + (ret.error ? ret.error.Message : ret.value));
 }
 </script>

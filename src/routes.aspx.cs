@@ -130,6 +130,7 @@ public class Transport_routes : System.Web.UI.Page
     [Ajax.AjaxMethod]
     public string SaveRoute(int routeId, string routeNo, int vehicleId, int startPoint, int[] arrHaltId, string[] arrHaltAmount, string[] arrTime,int driverid)
     {
+        if (Session["UserId"] == null) return "SE";
         string resultdata = string.Empty;
 
         DataTable dt = new DataTable();
@@ -164,6 +165,7 @@ public class Transport_routes : System.Web.UI.Page
     [Ajax.AjaxMethod]
     public string DeleteRoute(int routeId)
     {
+        if (Session["UserId"] == null) return "SE";
         objDAL = new CAPStoresDAL();
         string resultdata = objDAL.DeleteRoute(routeId);
         return resultdata;

@@ -72,6 +72,7 @@
         if (date == "") { alert("Select date"); $("#txtDesubDate").focus(); return false; }
         var ret = Ajax.Mtd.TransportDeSubscription($.trim($("#txtDRollNo").val()), refund, date, $("#txtRemarks").val());
         if (ret.error == null && ret.value == "S") { alert("De-subscribed successfully"); _onCancel(); }
+        else if (ret.value == "SE") alert("Session expired. Please sign in again.");
         else alert("Unable to de-subscribe: " + (ret.error ? ret.error.Message : ret.value));
     }
     function _onCancel()

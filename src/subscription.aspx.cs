@@ -83,6 +83,7 @@ public partial class subscription : System.Web.UI.Page
     [AjaxMethod]
     public string TransportDeSubscription(string rollno, int refundAmount, string desubscribeOn, string remarks)
     {
+        if (Session["UserId"] == null) return "SE";
         desubscribeOn = General.DateConversion(desubscribeOn);
         return storDal.StudentTransportDeSubscription(rollno, refundAmount, desubscribeOn, remarks);
     }

@@ -85,12 +85,14 @@ public partial class Transport_halts : System.Web.UI.Page
 
     [Ajax.AjaxMethod]
     public string SaveHaltName(int haltId, string haltName, double amount) {
+        if (Session["UserId"] == null) return "SE";
         objDAL = new NsCAPDAL.CAPStoresDAL();
         return objDAL.InsertUpdateHalt(haltId, haltName, amount);
     }
 
     [Ajax.AjaxMethod]
     public string DeleteHalt(int haltId) {
+        if (Session["UserId"] == null) return "SE";
         objDAL = new NsCAPDAL.CAPStoresDAL();
         return objDAL.DeleteHalt(haltId);
     }

@@ -68,6 +68,7 @@
     }
     </script>
 
+    <asp:Label ID="lblError" runat="server" CssClass="error"></asp:Label>
     <table cellpadding="2">
         <tr><td>Vehicle</td><td><asp:DropDownList ID="ddlvehicle" runat="server"></asp:DropDownList></td>
             <td>Renewal Head</td><td><asp:DropDownList ID="ddlhead" runat="server"></asp:DropDownList></td></tr>

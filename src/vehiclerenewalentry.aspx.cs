@@ -14,6 +14,7 @@ public class Transport_vehiclerenewalentry : System.Web.UI.Page
     private CAPStoresDAL objdal;
     protected DropDownList ddlvehicle;
     protected DropDownList ddlhead;
+    protected Label lblError;
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -38,8 +39,9 @@ public class Transport_vehiclerenewalentry : System.Web.UI.Page
                 ddlvehicle.Attributes.Add("onchange", "showRenewalDetails()");
                 ddlhead.Attributes.Add("onchange", "showRenewalDetails()");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                lblError.Text = "Error:" + ex.Message;
             }
 
         }

@@ -39,6 +39,7 @@ namespace Transport.Tests
         public void Deleted_head_is_gone()
         {
             int id = Head(Site.Unique("Oil "));
+            Assert.Equal("SE", new Site(0).Text(Heads, "DelExpenditure", id));
             Assert.Equal("S", site.Text(Heads, "DelExpenditure", id));
             Assert.Equal(0L, Site.Scalar("select count(*) from tblExpenditureHeads where ExpenditureId = @id", "@id", id));
         }

@@ -49,6 +49,7 @@ namespace Transport.Tests
             Assert.Contains("<option value=\"" + vehId + "\">" + no + "</option>", site.Get("InsuranceReceipt.aspx"));
             Assert.Contains("No Receipts Found", site.Text("Transport_InsuranceReceipt", "getReceipts", vehId));
 
+            Assert.Equal("SE", new Site(0).Text("Transport_InsuranceReceipt", "saveReceipt", vehId, "R-" + vehId, "05/01/2027", 750));
             Assert.Equal("S", site.Text("Transport_InsuranceReceipt", "saveReceipt", vehId, "R-" + vehId, "05/01/2027", 750));
 
             Assert.Contains("<td>R-" + vehId + "</td><td>05/01/2027</td><td>750</td>", site.Text("Transport_InsuranceReceipt", "getReceipts", vehId));

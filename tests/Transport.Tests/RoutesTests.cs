@@ -83,10 +83,12 @@ namespace Transport.Tests
             site.Text("Transport_routes", "SaveRoute", 0, no, 0, 0, new[] { h }, new[] { "5" }, new[] { "" }, 0);
             int id = RouteId(no);
             Site.Scalar("insert into tblStudentHalts (RollNumber, RouteId, HaltId, SubDate) values (@roll, @r, @h, current_date)", "@roll", roll, "@r", id, "@h", h);
+            Assert.Equal("SE", new Site(0).Text("Transport_routes", "DeleteRoute", id));
             Assert.Contains("foreign key", site.Text("Transport_routes", "DeleteRoute", id));
             Assert.NotEqual("", Halts(id));
 
             Site.Scalar("delete from tblStudentHalts where RollNumber = @roll", "@roll", roll);
+            Assert.Equal("SE", new Site(0).Text("RouteAndHalts", "delRoute", id));
             Assert.Equal("S", site.Text("RouteAndHalts", "delRoute", id));
             Assert.Equal(0L, Site.Scalar("select count(*) from tblRouteHalts where HaltId = @h", "@h", h));
         }
@@ -105,6 +107,8 @@ namespace Transport.Tests
             site.Text("Transport_routes", "SaveRoute", 0, r, 0, id, new[] { id }, new[] { "13" }, new[] { "" }, 0);
             Assert.Contains("foreign key", site.Text("Transport_halts", "DeleteHalt", id));
             site.Text("Transport_routes", "SaveRoute", RouteId(r), r, 0, 0, new[] { id }, new[] { "13" }, new[] { "" }, 0);
+            Assert.Equal("SE", new Site(0).Text("Transport_halts", "SaveHaltName", id, name + "Y", 1));
+            Assert.Equal("SE", new Site(0).Text("Transport_halts", "DeleteHalt", id));
             Assert.Equal("S", site.Text("Transport_halts", "DeleteHalt", id));
             Assert.Equal(0L, Site.Scalar("select count(*) from tblHalts where HaltId = @h", "@h", id));
         }
@@ -182,6 +186,9 @@ namespace Transport.Tests
             var row = Site.Sql("select * from tblDrivers where DriverName = @n", "@n", name).Rows[0];
             Assert.Contains("<td align='left'>" + name + "</td><td align='left'>9800000002</td><td align='center'>22/03/1985</td><td align='center'></td><td align='left'>DL-1</td>",
                 site.Text("Transport_drivers", "ShowDriversList", true, true, true));
+            // A visitor who has not signed in (there is no user 0) neither saves nor removes a driver.
+            Assert.Equal("SE", new Site(0).Text("Transport_drivers", "SaveDriverDetails", row["driverid"], 0, "", name + "X", "", "", "", "", "", "", "1"));
+            Assert.Equal("SE", new Site(0).Text("Transport_drivers", "RemoveDriver", row["driverid"]));
             Assert.Equal("S", site.Text("Transport_drivers", "RemoveDriver", row["driverid"]));
             // A space typed into the experience field is taken as no experience.
             Assert.Equal("S", site.Text("Transport_drivers", "SaveDriverDetails", 0, 0, "", name, "", "", "", "", "", "", " "));

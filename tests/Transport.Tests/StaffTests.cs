@@ -99,6 +99,7 @@ namespace Transport.Tests
             Subscribe((int)b[0], rh, "2026-06-01");
             Subscribe((int)c[0], other, "2026-06-01");
 
+            Assert.Equal("SE", new Site(0).Text(Page, "deleteEmployeeSubscriptions", a[0] + "," + c[0], rh[0].ToString(), rh[1].ToString(), ""));
             Assert.Equal("S", site.Text(Page, "deleteEmployeeSubscriptions", a[0] + "," + c[0], rh[0].ToString(), rh[1].ToString(), "Left the college"));
 
             var row = Site.Sql("select IsActive, UnSubDate, Remarks from tblEmployeeHalts where EmployeeId = @e", "@e", a[0]).Rows[0];

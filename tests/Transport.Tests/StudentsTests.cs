@@ -84,6 +84,7 @@ namespace Transport.Tests
             Contains("not subscribe", site.Text(Sub, "ShowStudentDetails", Student(), true));
             Contains("Invalid rollnumber", site.Text(Sub, "ShowStudentDetails", "0", true));
 
+            Equal("SE", new Site(0).Text(Sub, "TransportDeSubscription", roll, 200, "20/07/2026", "Moved away"));
             Equal("S", site.Text(Sub, "TransportDeSubscription", roll, 200, "20/07/2026", "Moved away"));
             Equal(new object[] { false, new DateTime(2026, 7, 20), 200m, "Moved away" },
                 Row("select IsActive, DeRegDate, RefundAmount, Remarks from tblStudentHalts where RollNumber = @r", "@r", roll));

@@ -29,6 +29,7 @@ namespace Transport.Tests
 
             Assert.Equal("S", site.Text("logbook", "SaveLogBook", serial, veh, "05/03/2026", 100, 160, "Campus", "Station"));
             Assert.Equal(160, Site.Scalar("select EndReading from tblLogBook where SerialNo = @s", "@s", serial));
+            Assert.Equal("SE", new Site(0).Text("logbook", "DeleteLogBook", serial));
             Assert.Equal("S", site.Text("logbook", "DeleteLogBook", serial));
             Assert.Equal("", site.Text("logbook", "ShowDayReadings", veh, "05/03/2026", true, true));
         }
@@ -49,6 +50,7 @@ namespace Transport.Tests
             Assert.Contains(no, site.Get("VehicleFitness.aspx"));
             Assert.Equal("S", site.Text("Transport_VehicleFitness", "savVehcleFitness", 0, veh, "FC-1", "01/04/2026", "31/03/2027", 1500));
             int serial = Convert.ToInt32(Site.Scalar("select SerialNo from tblVehicleFitness where VehicleId = @v", "@v", veh));
+            Assert.Equal("SE", new Site(0).Text("Transport_VehicleFitness", "savVehcleFitness", serial, veh, "FC-X", "01/04/2026", "30/09/2027", 1));
             Assert.Equal("S", site.Text("Transport_VehicleFitness", "savVehcleFitness", serial, veh, "FC-2", "01/04/2026", "30/09/2027", 1800));
 
             string list = site.Text("Transport_VehicleFitness", "getVehDetByNo", veh, true);

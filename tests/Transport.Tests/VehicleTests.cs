@@ -67,6 +67,7 @@ namespace Transport.Tests
         public void Deleted_vehicle_is_gone()
         {
             int id = Site.AddVehicle(Site.Unique("KA 05 "));
+            Assert.Equal("SE", new Site(0).Text("VehicleMaster", "DelVehicle", id));
             Assert.Equal("", site.Text("VehicleMaster", "DelVehicle", id));
             Assert.Equal(0L, Site.Scalar("select count(*) from tblVehicles where VehicleId = @id", "@id", id));
         }
