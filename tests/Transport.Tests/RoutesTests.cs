@@ -186,7 +186,7 @@ namespace Transport.Tests
             var row = Site.Sql("select * from tblDrivers where DriverName = @n", "@n", name).Rows[0];
             Assert.Contains("<td align='left'>" + name + "</td><td align='left'>9800000002</td><td align='center'>22/03/1985</td><td align='center'></td><td align='left'>DL-1</td>",
                 site.Text("Transport_drivers", "ShowDriversList", true, true, true));
-            // A visitor who has not signed in (there is no user 0) neither saves nor removes a driver.
+            // A visitor who has not signed in neither saves nor removes a driver.
             Assert.Equal("SE", new Site(0).Text("Transport_drivers", "SaveDriverDetails", row["driverid"], 0, "", name + "X", "", "", "", "", "", "", "1"));
             Assert.Equal("SE", new Site(0).Text("Transport_drivers", "RemoveDriver", row["driverid"]));
             Assert.Equal("S", site.Text("Transport_drivers", "RemoveDriver", row["driverid"]));

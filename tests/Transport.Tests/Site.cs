@@ -36,7 +36,7 @@ namespace Transport.Tests
             return dir;
         }
 
-        /// <summary>A browser session signed in through the sign-in page as the given user.</summary>
+        /// <summary>A browser session signed in through the sign-in page as the given user (there is no user 0: new Site(0) is a visitor who has not signed in).</summary>
         public Site(int userId = 1)
         {
             client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Url) };
