@@ -1,4 +1,4 @@
-<%@ Page Title="Halts" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="vehiclerenewalentry.2.aspx.cs" Inherits="Transport_halts" %>
+<%@ Page Title="Halts" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="halts.aspx.cs" Inherits="Transport_halts" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
     <script language="javascript" type="text/javascript">

@@ -1,4 +1,4 @@
-<%@ Page Title="Routes Report" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="transportstrength.2.aspx.cs" Inherits="Transport_routesreport" %>
+<%@ Page Title="Routes Report" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="routesreport.aspx.cs" Inherits="Transport_routesreport" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
     <script language="javascript" type="text/javascript">

@@ -9,6 +9,11 @@ using System.Web.UI.HtmlControls;
 using Ajax;
 using NsCAPDAL;
 using System.Text;
+using System.Web.Configuration;
+using System.Security.Cryptography;
+using System.Web.Services;
+using System.Data.SqlClient;
+using CERP;
 public partial class transportreceipt : System.Web.UI.Page
 {
     CAPStoresDAL storDal;

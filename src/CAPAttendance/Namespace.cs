@@ -1,4 +1,4 @@
-// The attendance module's namespace; editstudentshalt.2.aspx.cs names it in a using.
+// The attendance module's namespace; editstudentshalt.Routes.aspx.cs names it in a using.
 namespace CAPAttendance
 {
 }
