@@ -30,18 +30,4 @@ public partial class Transport_ExpenditureReport : System.Web.UI.Page
         sb.Append(@"<iframe src='transportreports/rptexpenditurereport.aspx' width='100%' height='500px' id='frmReport' name='frmReport'></iframe>");
         return sb.ToString();
     }
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return (System.Web.Profile.DefaultProfile)this.Context.Profile;
-        }
-    }
-    protected System.Web.HttpApplication ApplicationInstance
-    {
-        get
-        {
-            return this.Context.ApplicationInstance;
-        }
-    }
 }

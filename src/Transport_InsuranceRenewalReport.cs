@@ -1,4 +1,4 @@
-public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page {
     protected System.Web.UI.HtmlControls.HtmlGenericControl divReport;
     protected System.Web.UI.WebControls.HiddenField hdnRenCnt;
     protected System.Web.UI.WebControls.HiddenField hdnPreCnt;
@@ -75,17 +75,5 @@ public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page, Syst
             }
             divReport.InnerHtml = report.ToString();
         }
-    }
-    protected System.Web.Profile.DefaultProfile Profile {
-        get {
-            return (System.Web.Profile.DefaultProfile)(object)this.Context.Profile;
-        }
-    }
-    protected System.Web.HttpApplication ApplicationInstance {
-        get {
-            return this.Context.ApplicationInstance;
-        }
-    }
-    public Transport_InsuranceRenewalReport() {
     }
 }

@@ -1,15 +1,5 @@
-public class Transport_rpttotalvehexpend : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public class Transport_rpttotalvehexpend : System.Web.UI.Page {
     protected System.Web.UI.WebControls.DropDownList ddlYear;
-    protected System.Web.Profile.DefaultProfile Profile {
-        get {
-            return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    protected System.Web.HttpApplication ApplicationInstance {
-        get {
-            return this.Context.ApplicationInstance;
-        }
-    }
     protected void Page_Load(object sender, System.EventArgs e) {
         Ajax.Utility.RegisterTypeForAjax(typeof(Transport_rpttotalvehexpend));
         Ajax.Utility.RegisterTypeForAjax(typeof(AjaxGeneral));
@@ -132,7 +122,5 @@ public class Transport_rpttotalvehexpend : System.Web.UI.Page, System.Web.Sessio
             report.Append("<span class=\'style24\'>Sorry, database error !</span>");
         }
         return report.ToString();
-    }
-    public Transport_rpttotalvehexpend() {
     }
 }

@@ -47,18 +47,4 @@ public partial class Transport_VehicleInsurance : System.Web.UI.Page
         dt = storeDal.GetVehicleInsuranceDetails(VehId);
         return dt;
     }
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return (System.Web.Profile.DefaultProfile)this.Context.Profile;
-        }
-    }
-    protected System.Web.HttpApplication ApplicationInstance
-    {
-        get
-        {
-            return this.Context.ApplicationInstance;
-        }
-    }
 }

@@ -67,18 +67,4 @@ public partial class Transport_haltupdation : System.Web.UI.Page
         sb.Append("0)");
         return objStores.UpdateHaltRoute(sb.ToString());
     }
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return (System.Web.Profile.DefaultProfile)this.Context.Profile;
-        }
-    }
-    protected System.Web.HttpApplication ApplicationInstance
-    {
-        get
-        {
-            return this.Context.ApplicationInstance;
-        }
-    }
 }

@@ -1,4 +1,4 @@
-public partial class logbook : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public partial class logbook : System.Web.UI.Page {
     private NsCAPDAL.CAPStoresDAL dal;
     protected System.Web.UI.WebControls.DropDownList ddlVehicleNo;
     protected void Page_Load(object sender, System.EventArgs e) {
@@ -73,17 +73,5 @@ public partial class logbook : System.Web.UI.Page, System.Web.SessionState.IRequ
         if (Session["UserId"] == null) return "SE";
         this.dal = new NsCAPDAL.CAPStoresDAL();
         return this.dal.DeleteLogBook(serialNo);
-    }
-    protected System.Web.Profile.DefaultProfile Profile {
-        get {
-            return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    protected System.Web.HttpApplication ApplicationInstance {
-        get {
-            return this.Context.ApplicationInstance;
-        }
-    }
-    public logbook() {
     }
 }
