@@ -4,16 +4,14 @@ public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page {
     protected System.Web.UI.WebControls.HiddenField hdnPreCnt;
     protected void Page_Load(object sender, System.EventArgs e) {
         if (!IsPostBack) {
-            System.Web.UI.HtmlControls.HtmlGenericControl bodyControl = (System.Web.UI.HtmlControls.HtmlGenericControl)((System.Web.UI.Control)Master.FindControl("MasterBody"));
+            System.Web.UI.HtmlControls.HtmlGenericControl bodyControl = (System.Web.UI.HtmlControls.HtmlGenericControl)Master.FindControl("MasterBody");
             bodyControl.Attributes.Add("onload", "on_load()");
             System.Text.StringBuilder report = new System.Text.StringBuilder();
             NsCAPDAL.CAPStoresDAL dal = new NsCAPDAL.CAPStoresDAL();
             System.Data.DataSet renew = dal.GetVehicleInsuranceRenewalDetails();
-            System.Data.DataTable preTbl = null;
-            System.Data.DataTable renTbl = null;
-            preTbl = renew.Tables[0];
-            renTbl = renew.Tables[1];
-            if ((preTbl.Rows.Count > 0) || (renTbl.Rows.Count > 0)) {
+            System.Data.DataTable preTbl = renew.Tables[0];
+            System.Data.DataTable renTbl = renew.Tables[1];
+            if (preTbl.Rows.Count > 0 || renTbl.Rows.Count > 0) {
                 hdnPreCnt.Value = preTbl.Rows.Count.ToString();
                 hdnRenCnt.Value = renTbl.Rows.Count.ToString();
             }
@@ -31,7 +29,7 @@ public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page {
             report.Append("<td>Remarks</td>");
             report.Append("</tr>");
             int premiumCount = 1;
-            if ((preTbl != null) && (preTbl.Rows.Count > 0)) {
+            if (preTbl != null && preTbl.Rows.Count > 0) {
                 report.Append("<tr class='reportData2' align='left'>");
                 report.Append("<td colspan='8'><STRONG>Premium</STRONG></td>");
                 report.Append("</tr>");
@@ -50,7 +48,7 @@ public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page {
                 }
             }
             int renewCount = 1;
-            if ((renTbl != null) && (renTbl.Rows.Count > 0)) {
+            if (renTbl != null && renTbl.Rows.Count > 0) {
                 report.Append("<tr class='reportData2' align='left'>");
                 report.Append("<td colspan='8'><STRONG>Renewals</STRONG></td>");
                 report.Append("</tr>");
@@ -70,7 +68,7 @@ public partial class Transport_InsuranceRenewalReport : System.Web.UI.Page {
             }
             report.Append("</table>");
             report.Append("</div>");
-            if ((renewCount > 1) || (premiumCount > 1)) {
+            if (renewCount > 1 || premiumCount > 1) {
                 report.Append("<br/>" + General.AppendUtilityButtons(true, ""));
             }
             divReport.InnerHtml = report.ToString();
