@@ -26,15 +26,15 @@ public class Transport_DeRegisteredStudents : System.Web.UI.Page
 
         NsCAPDAL.CAPStoresDAL objDAL = new NsCAPDAL.CAPStoresDAL();
         DataSet resultData = objDAL.GetTransportDeRegisteredStudentsList(fromDate, toDate);
-        DataTable dt = null;
-        DataTable dt1 = null;
+        DataTable dtStudents = null;
+        DataTable dtEmployees = null;
 
         // A null DataSet means the query failed. The report assumes it then holds a students table
         // at index 0 and an employees table at index 1.
         if (resultData != null)
         {
-            dt = resultData.Tables[0];
-            dt1 = resultData.Tables[1];
+            dtStudents = resultData.Tables[0];
+            dtEmployees = resultData.Tables[1];
         }
 
         if (resultData != null)
@@ -51,7 +51,7 @@ public class Transport_DeRegisteredStudents : System.Web.UI.Page
             str.Append("<td class='cellBorder'>Remarks</td>");
             str.Append("</tr>");
             int count = 1;
-            foreach (DataRow dr in dt.Rows)
+            foreach (DataRow dr in dtStudents.Rows)
             {
                 str.Append("<tr align='left'>");
                 str.Append("<td class='cellBorder'>" + count + "</td>");
@@ -65,7 +65,7 @@ public class Transport_DeRegisteredStudents : System.Web.UI.Page
             }
             // An empty table still shows its header row, followed by one message row spanning all
             // five columns.
-            if (dt.Rows.Count == 0)
+            if (dtStudents.Rows.Count == 0)
             {
                 str.Append("<tr class='reportData2' align='left'>");
                 str.Append("<td colspan='5' class='cellBorder'>Sorry! No students found.</td>");
@@ -84,7 +84,7 @@ public class Transport_DeRegisteredStudents : System.Web.UI.Page
             // The counter restarts for the employee table, so numbering begins at 1 in each
             // section.
             count = 1;
-            foreach (DataRow dr in dt1.Rows)
+            foreach (DataRow dr in dtEmployees.Rows)
             {
                 str.Append("<tr align='left'>");
                 str.Append("<td class='cellBorder'>" + count + "</td>");
@@ -95,7 +95,7 @@ public class Transport_DeRegisteredStudents : System.Web.UI.Page
                 str.Append("</tr>");
                 count++;
             }
-            if (dt1.Rows.Count == 0)
+            if (dtEmployees.Rows.Count == 0)
             {
                 str.Append("<tr class='reportData2' align='left'>");
                 str.Append("<td colspan='5' class='cellBorder'>Sorry! No employees found.</td>");
@@ -104,7 +104,7 @@ public class Transport_DeRegisteredStudents : System.Web.UI.Page
             str.Append("</table>");
             str.Append("</div>");
             // The utility buttons appear when at least one student or employee was listed.
-            if (dt.Rows.Count + dt1.Rows.Count > 0)
+            if (dtStudents.Rows.Count + dtEmployees.Rows.Count > 0)
             {
                 str.Append("<br/>" + General.AppendUtilityButtons(true, ""));
             }

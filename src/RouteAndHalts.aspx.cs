@@ -82,7 +82,7 @@ public partial class RouteAndHalts : System.Web.UI.Page
         StringBuilder str = new StringBuilder();
         DataTable dt = new DataTable();
         dt = dal.GetHaltsByRoute(routeId);
-        StringBuilder ste = new StringBuilder();
+        StringBuilder stIds = new StringBuilder();
         StringBuilder stAmt = new StringBuilder();
         StringBuilder stTime = new StringBuilder();
         for (int i = 0; i < dt.Rows.Count; i++)
@@ -91,11 +91,11 @@ public partial class RouteAndHalts : System.Web.UI.Page
             str.Append(dr["Halt"].ToString()+",");
             stAmt.Append(dr["Amount"].ToString()+",");
             stTime.Append(dr["BusTime"].ToString()+",");
-            ste.Append(dr["HaltId"].ToString() + ",");
+            stIds.Append(dr["HaltId"].ToString() + ",");
 
         }
         
-        return str.ToString() + "|" + stAmt.ToString() + "|" + stTime.ToString() + "|" + ste.ToString();
+        return str.ToString() + "|" + stAmt.ToString() + "|" + stTime.ToString() + "|" + stIds.ToString();
     }
 
     [AjaxMethod]

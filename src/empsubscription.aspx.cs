@@ -163,19 +163,19 @@ public class Transport_EmpSubscription : System.Web.UI.Page
         {
             sb.Append("<table width='100%' class='tbl' cellspacing='0' id='tblUnSub_Employees'>");
             sb.Append("<tr align='left'><th>&nbsp;</th><th>Emp.Code</th><th>Emp.Name</th>");
-            string _show = "";
-            string _show2 = "";
+            string _hideDept = "";
+            string _hideDesig = "";
             if (deptId > 0)
             {
-                _show = "style='display:none'";
+                _hideDept = "style='display:none'";
             }
-            sb.Append("<th " + _show + ">Department</th>");
+            sb.Append("<th " + _hideDept + ">Department</th>");
             
             if (desigId > 0)
             {
-                _show2 = "style='display:none'";
+                _hideDesig = "style='display:none'";
             }
-            sb.Append("<th " + _show2 + ">Designation</th>");
+            sb.Append("<th " + _hideDesig + ">Designation</th>");
             sb.Append("</tr>");
             int refno = 1;
             foreach (DataRow dr in resultdata.Rows)
@@ -183,8 +183,8 @@ public class Transport_EmpSubscription : System.Web.UI.Page
                 sb.Append("<tr><td><input type='checkbox' value=" + dr["EmployeeId"].ToString() + " /></td>");
                 sb.Append("<td>" + HttpUtility.HtmlEncode(dr["EmployeeCode"].ToString()) + "</td>");
                 sb.Append("<td>" + HttpUtility.HtmlEncode(dr["EmployeeName"].ToString()) + "</td>");
-                sb.Append("<td " + _show + ">" + HttpUtility.HtmlEncode(dr["DepartmentName"].ToString()) + "</td>");
-                sb.Append("<td " + _show2 + ">" + HttpUtility.HtmlEncode(dr["Designation"].ToString()) + "</td>");
+                sb.Append("<td " + _hideDept + ">" + HttpUtility.HtmlEncode(dr["DepartmentName"].ToString()) + "</td>");
+                sb.Append("<td " + _hideDesig + ">" + HttpUtility.HtmlEncode(dr["Designation"].ToString()) + "</td>");
                 sb.Append("</tr>");
                 refno++;
             }

@@ -64,19 +64,19 @@ public partial class Transport_rptvehiclerenewalrecord : System.Web.UI.Page
                         sb.Append("<td class='cellBorder'>" + dr["vehicleno"].ToString() + "</td>");
                         foreach (DataRow drH in dtRenwalHeads.Rows)
                         {
-                            DataRow[] arr1 = dtRenewalDets.Select("vehicleid=" + dr["vehicleid"].ToString() + " and headid=" + drH["headid"].ToString());
-                            if (arr1.Length > 0)
+                            DataRow[] drRenewals = dtRenewalDets.Select("vehicleid=" + dr["vehicleid"].ToString() + " and headid=" + drH["headid"].ToString());
+                            if (drRenewals.Length > 0)
                             {
-                                string renewaldate = arr1[0]["renewaldate"].ToString();
+                                string renewaldate = drRenewals[0]["renewaldate"].ToString();
                                 if (DateTime.Parse(General.DateConversion(renewaldate)) < General.ConvertUTCTimeToIndianTime())
                                 {
-                                    sb.Append("<td class='cellBorder' align='center' style='color:red'>" + arr1[0]["renewaldate"].ToString() + "</td>");
+                                    sb.Append("<td class='cellBorder' align='center' style='color:red'>" + drRenewals[0]["renewaldate"].ToString() + "</td>");
                                 }
                                 else
                                 {
-                                    sb.Append("<td class='cellBorder' align='center'>" + arr1[0]["renewaldate"].ToString() + "</td>");
+                                    sb.Append("<td class='cellBorder' align='center'>" + drRenewals[0]["renewaldate"].ToString() + "</td>");
                                 }
-                                sb.Append("<td class='cellBorder' align='right'>" + string.Format("{0:0.00}", arr1[0]["paidamount"]) + "</td>");
+                                sb.Append("<td class='cellBorder' align='right'>" + string.Format("{0:0.00}", drRenewals[0]["paidamount"]) + "</td>");
                             }
                             else
                             {

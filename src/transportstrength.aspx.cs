@@ -295,21 +295,21 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                 #region
                 //halt creation ends, student info below
 
-                DataTable dtblHalt1WiseInfo;
-                DataTable dtblHalt2WiseInfo;
+                DataTable dtblYearHaltTotals;
+                DataTable dtblGrandHaltTotals;
 
                 {   //prepare tables structure recipients
-                    dtblHalt1WiseInfo = new DataTable();
-                    dtblHalt1WiseInfo.Columns.Add("RouteId", typeof(Int16));
-                    dtblHalt1WiseInfo.Columns.Add("HaltId", typeof(Int16));
-                    dtblHalt1WiseInfo.Columns.Add("Boys", typeof(Int16));
-                    dtblHalt1WiseInfo.Columns.Add("Girls", typeof(Int16));
+                    dtblYearHaltTotals = new DataTable();
+                    dtblYearHaltTotals.Columns.Add("RouteId", typeof(Int16));
+                    dtblYearHaltTotals.Columns.Add("HaltId", typeof(Int16));
+                    dtblYearHaltTotals.Columns.Add("Boys", typeof(Int16));
+                    dtblYearHaltTotals.Columns.Add("Girls", typeof(Int16));
 
-                    dtblHalt2WiseInfo = new DataTable();
-                    dtblHalt2WiseInfo.Columns.Add("RouteId", typeof(Int16));
-                    dtblHalt2WiseInfo.Columns.Add("HaltId", typeof(Int16));
-                    dtblHalt2WiseInfo.Columns.Add("Boys", typeof(Int16));
-                    dtblHalt2WiseInfo.Columns.Add("Girls", typeof(Int16));
+                    dtblGrandHaltTotals = new DataTable();
+                    dtblGrandHaltTotals.Columns.Add("RouteId", typeof(Int16));
+                    dtblGrandHaltTotals.Columns.Add("HaltId", typeof(Int16));
+                    dtblGrandHaltTotals.Columns.Add("Boys", typeof(Int16));
+                    dtblGrandHaltTotals.Columns.Add("Girls", typeof(Int16));
                     {//strength start
                         DataRow[] drowStrenghFilter = null;
                         foreach (DataRow drowCourse in dtblCourses.Rows)
@@ -322,7 +322,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                 if (drowBranches.Length > 0)
                                 {
                                     sbReport.Append("<tr class='reportHeading2WithBackground'><td align='left' colspan='" + iColCount + "'>" + sCourseYear + "</td></tr>");
-                                    dtblHalt1WiseInfo.Rows.Clear();
+                                    dtblYearHaltTotals.Rows.Clear();
                                     foreach (DataRow drowBranch in drowBranches)
                                     {
                                         sbReport.Append("<tr>");
@@ -336,10 +336,10 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                             {
                                                 foreach (DataRow drowHalt in drowsHalts)
                                                 {
-                                                    DataRow drowHalt1Row = dtblHalt1WiseInfo.NewRow();
-                                                    DataRow drowHaltTotalsRow = dtblHalt2WiseInfo.NewRow();
-                                                    drowHalt1Row["RouteId"] = drowRoute["RouteId"];
-                                                    drowHalt1Row["HaltId"] = drowHalt["HaltId"];
+                                                    DataRow drowYearTotalsRow = dtblYearHaltTotals.NewRow();
+                                                    DataRow drowHaltTotalsRow = dtblGrandHaltTotals.NewRow();
+                                                    drowYearTotalsRow["RouteId"] = drowRoute["RouteId"];
+                                                    drowYearTotalsRow["HaltId"] = drowHalt["HaltId"];
 
                                                     drowHaltTotalsRow["RouteId"] = drowRoute["RouteId"];
                                                     drowHaltTotalsRow["HaltId"] = drowHalt["HaltId"];
@@ -348,17 +348,17 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                                     int iStrength = drowStrenghFilter.Length;
                                                     sbReport.Append("<td class='cellBorder'>" + iStrength.ToString() + "</td>");
                                                     iBoysTotal += iStrength;
-                                                    drowHalt1Row["Boys"] = iStrength;
+                                                    drowYearTotalsRow["Boys"] = iStrength;
                                                     drowHaltTotalsRow["Boys"] = iStrength;
                                                     drowStrenghFilter = dtblStrength.Select("BranchId=" + drowBranch["BranchId"].ToString() + " And SemesterId="
                                                         + drowYear["SemesterId"].ToString() + " And Gender='F' And RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
                                                     iStrength = drowStrenghFilter.Length;
                                                     sbReport.Append("<td class='cellBorder'>" + iStrength.ToString() + "</td>");
                                                     iGirlsTotal += iStrength;
-                                                    drowHalt1Row["Girls"] = iStrength;
+                                                    drowYearTotalsRow["Girls"] = iStrength;
                                                     drowHaltTotalsRow["Girls"] = iStrength;
-                                                    dtblHalt1WiseInfo.Rows.Add(drowHalt1Row);
-                                                    dtblHalt2WiseInfo.Rows.Add(drowHaltTotalsRow);
+                                                    dtblYearHaltTotals.Rows.Add(drowYearTotalsRow);
+                                                    dtblGrandHaltTotals.Rows.Add(drowHaltTotalsRow);
                                                 }
                                             }
                                             else
@@ -383,11 +383,11 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                         {
                                             foreach (DataRow drowHalt in drowsHalts)
                                             {
-                                                iRowTotal = dtblHalt1WiseInfo.Compute("Sum(Boys)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
+                                                iRowTotal = dtblYearHaltTotals.Compute("Sum(Boys)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
                                                 sbReport.Append("<td class='cellBorder'>" + iRowTotal.ToString() + "</td>");
                                                 if (iRowTotal != null)
                                                     iBoysRowTotal += Convert.ToInt16(iRowTotal);
-                                                iRowTotal = dtblHalt1WiseInfo.Compute("Sum(Girls)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
+                                                iRowTotal = dtblYearHaltTotals.Compute("Sum(Girls)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
                                                 sbReport.Append("<td class='cellBorder'>" + iRowTotal.ToString() + "</td>");
                                                 if (iRowTotal != null)
                                                     iGirlsRowTotal += Convert.ToInt16(iRowTotal);
@@ -415,7 +415,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                         {
                                             foreach (DataRow drowHalt in drowsHalts)
                                             {
-                                                DataRow drowHaltTotalsRow = dtblHalt2WiseInfo.NewRow();
+                                                DataRow drowHaltTotalsRow = dtblGrandHaltTotals.NewRow();
                                                 drowHaltTotalsRow["RouteId"] = drowRoute["RouteId"];
                                                 drowHaltTotalsRow["HaltId"] = drowHalt["HaltId"];
 
@@ -429,7 +429,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                                                 sbReport.Append("<td class='cellBorder'>" + drowStrenghFilter.Length.ToString() + "</td>");
                                                 iGirlsTotal += drowStrenghFilter.Length;
                                                 drowHaltTotalsRow["Girls"] = drowStrenghFilter.Length;
-                                                dtblHalt2WiseInfo.Rows.Add(drowHaltTotalsRow);
+                                                dtblGrandHaltTotals.Rows.Add(drowHaltTotalsRow);
                                                 
                                             }
                                         }
@@ -457,11 +457,11 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                             {
                                 foreach (DataRow drowHalt in drowsHalts)
                                 {
-                                    iRowTotalgrand = dtblHalt2WiseInfo.Compute("Sum(Boys)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
+                                    iRowTotalgrand = dtblGrandHaltTotals.Compute("Sum(Boys)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
                                     sbReport.Append("<td class='cellBorder'>" + iRowTotalgrand.ToString() + "</td>");
                                     if (iRowTotalgrand != DBNull.Value)
                                         iTBoys += Convert.ToInt16(iRowTotalgrand);
-                                    iRowTotalgrand = dtblHalt2WiseInfo.Compute("Sum(Girls)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
+                                    iRowTotalgrand = dtblGrandHaltTotals.Compute("Sum(Girls)", "RouteId=" + drowRoute["RouteId"].ToString() + " And HaltId=" + drowHalt["HaltId"].ToString());
                                     sbReport.Append("<td class='cellBorder'>" + iRowTotalgrand.ToString() + "</td>");
                                     if (iRowTotalgrand != DBNull.Value)
                                         iTGirls += Convert.ToInt16(iRowTotalgrand);

@@ -48,10 +48,10 @@ namespace NsCAPDAL
         }
 
         /// <summary>A class's students with no active subscription; section 0 means every section.</summary>
-        public DataTable GetStudents(int courseId, int semesterId, int branchId, int p4)
+        public DataTable GetStudents(int courseId, int semesterId, int branchId, int sectionId)
         {
             return Db.Table("select RollNumber as RollNo, StudentName from tblStudents where CourseId = @c and BranchId = @b and SemesterId = @s " +
-                "and (@sec = 0 or SectionId = @sec) and not exists (select 1 from tblStudentHalts a where a.RollNumber = tblStudents.RollNumber and a.IsActive) order by RollNumber", "@c", courseId, "@b", branchId, "@s", semesterId, "@sec", p4);
+                "and (@sec = 0 or SectionId = @sec) and not exists (select 1 from tblStudentHalts a where a.RollNumber = tblStudents.RollNumber and a.IsActive) order by RollNumber", "@c", courseId, "@b", branchId, "@s", semesterId, "@sec", sectionId);
         }
 
         /// <summary>The students (T0) and the staff (T1) subscribed at a halt of a route.</summary>
