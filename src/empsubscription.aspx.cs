@@ -21,7 +21,7 @@ public class Transport_EmpSubscription : System.Web.UI.Page
         if (!IsPostBack)
             if (Request.QueryString["type"] != null)
             {
-                hdnType.Value = (string)Request.QueryString["type"];                
+                hdnType.Value = Request.QueryString["type"];                
             }
             
         HtmlGenericControl body = (HtmlGenericControl)Master.FindControl("MasterBody");

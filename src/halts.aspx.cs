@@ -80,7 +80,7 @@ public partial class Transport_halts : System.Web.UI.Page
                 sb.Append("</table>");
             }
         }
-        return sb.ToString(); ;
+        return sb.ToString();
     }
 
     [Ajax.AjaxMethod]

@@ -91,9 +91,9 @@ public partial class Transport_premiumamount : System.Web.UI.Page
     {
         objStores = new CAPStoresDAL();
         ReceiptDate = General.DateConversion(ReceiptDate);
-        string FDate = PremPeriod.Split('-')[0].ToString().Trim();
+        string FDate = PremPeriod.Split('-')[0].Trim();
         FDate = General.DateConversion(FDate);
-        string TDate = PremPeriod.Contains("-") ? PremPeriod.Split('-')[1].ToString().Trim() : string.Empty;
+        string TDate = PremPeriod.Contains("-") ? PremPeriod.Split('-')[1].Trim() : string.Empty;
         TDate = General.DateConversion(TDate.Split('(')[0].Trim());
         return objStores.InsertVehicleInsuranceReceipt(VehicleId, ReceiptNo, ReceiptDate, Amount, FDate, TDate, PolicyNo.Trim(), System.Convert.ToInt32(Session["UserId"].ToString()));
 

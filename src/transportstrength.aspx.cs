@@ -121,7 +121,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                         DataRow[] drowsBranchOfCourse = dtblBranches.Select("CourseId=" + drowCourse["CourseId"].ToString());
                         //in branches row area when there is only one semester then required
                         DataRow[] drowStrengOfBranch = null;
-                        int iStudCount = 0; ;
+                        int iStudCount = 0;
                         int iBoysTotal = 0;
                         int iGirlsTotal = 0;
                         if (drowsBranchOfCourse.Length > 0)
@@ -131,7 +131,7 @@ public partial class Transport_transportstrength : System.Web.UI.Page
                             int iHaltCount = dtblTotal.Rows.Count;
                             int[] iBoysTotalColWise = new int[iHaltCount];
                             int[] iGirlsTotalColWise = new int[iHaltCount];
-                            int iBoysTotalInfo = 0; ;
+                            int iBoysTotalInfo = 0;
                             int iGirlsTotalInfo = 0;
                             sbReport.Append("<tr align='left'><td class='cellBorder' colspan='" + iColspan + "'><b>" + HttpUtility.HtmlEncode(drowYear["YearName"].ToString())
                                 + ", " + HttpUtility.HtmlEncode(drowCourse["CourseName"].ToString()) + "</b></td></tr>");
